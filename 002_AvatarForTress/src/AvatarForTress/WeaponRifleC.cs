@@ -1,0 +1,109 @@
+/*
+ * Defines a rifle Weapon by filling in the base class's stat fields. The constructor that takes
+ * content also sets the magazine counters, the muzzle-flash offset and the placement matrix, then
+ * loads Models/RifleC into the scene. Compared with RifleB it has higher precision (50 against
+ * 40), damage (8 against 6) and range (500 against 300), and a lower tasaDisparo (32 against 48).
+ */
+#region Using Statements
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Content;
+using DigitalRune;
+using DigitalRune.Collections;
+using DigitalRune.DataStructures;
+using DigitalRune.Diagnostics;
+using DigitalRune.Graphics;
+using DigitalRune.Graphics.Default; // One namespaces with sample implementations.
+using DigitalRune.Mathematics;
+using DigitalRune.Mathematics.Algebra;
+using DigitalRune.Mathematics.Collections;
+using DigitalRune.Mathematics.Interpolation;
+using DigitalRune.Mathematics.Parser;
+using DigitalRune.Mathematics.Statistics;
+using DigitalRune.Physics;
+using DigitalRune.Physics.Collisions;
+using DigitalRune.Physics.Collisions.Algorithms;
+using DigitalRune.Physics.Constraints;
+using DigitalRune.Physics.ContactGeneration;
+using DigitalRune.Physics.Dynamics;
+using DigitalRune.Physics.ForceEffects;
+using DigitalRune.Physics.ForceFields;
+using DigitalRune.Physics.Joints;
+using DigitalRune.Physics.Materials;
+using DigitalRune.Physics.Specialized;
+using DigitalRune.Physics.Specialized.RagdollHelper;
+using DigitalRune.Physics.Specialized.VehicleHelper;
+using DigitalRune.ServiceLocation;
+using DigitalRune.Threading;
+using SynapseGaming.LightingSystem.Editor;
+using SynapseGaming; // Include all XNA that is not included above.
+using SynapseGaming.LightingSystem.Animation;
+using SynapseGaming.LightingSystem.Effects;
+using SynapseGaming.LightingSystem.Core;
+using SynapseGaming.LightingSystem.Input;
+using SynapseGaming.LightingSystem.Rendering;
+using SynapseGaming.LightingSystem.Shadows;
+using XnaButton = Microsoft.Xna.Framework.Input.Buttons;
+#endregion
+
+namespace AvatarForTress
+{
+    class WeaponRifleC : Weapon
+    {
+        #region - - - - - - Constantes - - - - - -
+
+        /// <summary>
+        /// Ruta del modelo dentro de la carpeta contenidos
+        /// </summary>
+        const string fileModel = @"Models/RifleC";
+
+        #endregion
+
+        /// <summary>
+        /// Constructor de la clase
+        /// </summary>
+        /// <param name="content"></param>
+        /// <param name="sceneInterface"></param>
+        public WeaponRifleC(ContentManager content, SceneInterface sceneInterface)
+        {
+			// valores iniciales arma de fuego principal del SCC
+            precision = 50;
+            _daño = 8;
+            _alcance = 500f;
+            tasaDisparo = 32;
+            maximaMunicion = 25;
+            maximosCargadores = 60;
+            // Starts with every magazine available, 60 of them.
+            cargadoresRestantes = maximosCargadores;
+            // The magazine in use starts full, matching maximaMunicion at 25.
+            municionCargadorUso = 25;
+            posicionFogonazo = new Vector3(0, 0.5f, 41.8f);
+            // XNA multiplies row vectors from left to right. So the model is first scaled by 0.01,
+            // then turned -90 degrees about Z, then -90 degrees about Y, and only then moved by
+            // the offset.
+            _matrixArma = Matrix.CreateScale(0.01f) *
+                Matrix.CreateRotationZ(MathHelper.ToRadians(-90)) *
+                Matrix.CreateRotationY(MathHelper.ToRadians(-90)) *
+                Matrix.CreateTranslation(new Vector3(-0.125f,0.0532f,0.0695f));
+            // Loading comes last, after the stats and the placement matrix have been set.
+            LoadModel(fileModel, true, content, sceneInterface); // cargamos el modelo
+        }
+
+        /// <summary>
+        /// Segundo constructor por defecto de la clase
+        /// </summary>
+        public WeaponRifleC()
+        {
+			// valores iniciales arma de fuego principal del SCC
+            precision = 50;
+            // This constructor sets the same stats but loads no model, and leaves the magazine
+            // counters, the muzzle offset and the matrix at whatever Weapon gives them.
+            _daño = 8;
+            _alcance = 500f;
+            tasaDisparo = 32;
+            maximaMunicion = 25;
+            maximosCargadores = 60;
+        }
+
+    }
+}
