@@ -12,7 +12,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using System.Collections.ObjectModel;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Avatar;
 using System.IO.Compression;
 
 namespace AvatarFortress

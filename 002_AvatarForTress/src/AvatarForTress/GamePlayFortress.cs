@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using NetworkStateManagement;
 using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Editors;
 using SynapseGaming.LightingSystem.Rendering;

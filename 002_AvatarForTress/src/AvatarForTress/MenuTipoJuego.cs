@@ -23,7 +23,6 @@ using DigitalRune.Mathematics.Algebra;
 using DigitalRune.Mathematics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;

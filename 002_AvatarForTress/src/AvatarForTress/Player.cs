@@ -13,7 +13,6 @@ using DigitalRune.Physics.Constraints;
 using DigitalRune.Geometry;
 using DigitalRune.Geometry.Shapes;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Avatar;
 using Microsoft.Xna.Framework.Graphics;
 using SynapseGaming.LightingSystem.Rendering;
 using SynapseGaming.LightingSystem.Core;

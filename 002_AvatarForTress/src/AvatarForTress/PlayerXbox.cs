@@ -13,7 +13,6 @@ using DigitalRune.Geometry.Shapes;
 using DigitalRune.Particles;
 using CustomAvatarAnimation;
 using SynapseGaming.LightingSystem.Core;
-using AvatarForTress.Madre.Efectos;
 
 namespace AvatarForTress{
     /// <summary>

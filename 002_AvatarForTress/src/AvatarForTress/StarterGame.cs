@@ -48,9 +48,7 @@ using XnaButton = Microsoft.Xna.Framework.Input.Buttons;
 using Microsoft.Xna.Framework.Graphics.PackedVector;
 using DigitalRune.Graphics.Effects;
 using Microsoft.Xna.Framework.Audio;
-using GeometRi;
 using SynapseGaming.LightingSystem.Lights;
-using SunBurnPhysics;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework;
 using DigitalRune.Animation;
@@ -58,7 +56,6 @@ using DigitalRune.Animation.Easing;
 using DigitalRune.Animation.Traits;
 using DigitalRune.Particles;
 using DigitalRune.Game;
-using Avatar;
 #endregion
 
 namespace AvatarFortress

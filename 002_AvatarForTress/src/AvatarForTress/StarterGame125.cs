@@ -23,7 +23,6 @@ using DigitalRune.Particles;
 using DigitalRune.Physics;
 using Microsoft.Xna.Framework.GamerServices;
 using AvatarForTress;
-using Microsoft.Xna.Framework.Avatar;
 #endregion
 
 namespace AvatarFortress {

@@ -14,7 +14,6 @@ using DigitalRune.Geometry.Collisions.Algorithms;
 using DigitalRune.Geometry.Partitioning;
 using DigitalRune.Physics.Specialized.ConstraintControl;
 using DigitalRune.Geometry.Collisions;
-using MyMeshImporter;
 using DigitalRune.Physics.Specialized.Tunneling;
 using DigitalRune.Collections;
 using DigitalRune.Game.Input;

@@ -2,7 +2,6 @@
  * Declares AnimationAvaInfo, a class with only a parameterless constructor and no state.
  */
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Avatar;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 
