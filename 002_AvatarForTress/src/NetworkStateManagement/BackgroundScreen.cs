@@ -14,7 +14,6 @@ namespace NetworkStateManagement
     using Microsoft.Xna.Framework.Graphics;
 	using Microsoft.Xna.Framework.Media;
     using Microsoft.Xna.Framework.Net;
-    using Microsoft.Xna.Framework.Storage;
     using Microsoft.Xna.Framework.Input;
     #endregion
 
