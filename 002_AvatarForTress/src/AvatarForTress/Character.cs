@@ -245,7 +245,7 @@ namespace AvatarForTress
                 ICollisionFilter unused = _simulation.CollisionDomain.CollisionDetection.CollisionFilter;
                 // UserData and Name carry the side of the player: "Enemigo" in deathmatch, or else
                 // "Azul" or "Rojo" by team.
-                if(DataGame.typeMacthPlaying == DataGame.TypeMatch.DeathMatch)
+                if(DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                 {
                     CharacterController.Body.UserData = "Enemigo";
                     CharacterController.Body.Name = "Enemigo";
@@ -272,7 +272,7 @@ namespace AvatarForTress
                 // 2. other players
                 CharacterController.CollisionGroup = 8;
                
-                if(DataGame.typeMacthPlaying == DataGame.TypeMatch.DeathMatch)
+                if(DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                 {
                     CharacterController.Body.UserData = "Enemigo";
                     CharacterController.Body.Name = "Enemigo"; 
