@@ -43,10 +43,10 @@ namespace AvatarForTress
         /// </summary>
         public static bool scoreActivo = false;
         /// <summary>
-        /// The overall score list is never created here, so it must be assigned before the
-        /// high-score screen draws.
+        /// The overall score list starts empty, so the high-score screen can draw before any save
+        /// is loaded; loading a save replaces it.
         /// </summary>
-        public static TopScoreListContainer mScores;
+        public static TopScoreListContainer mScores = new TopScoreListContainer(1, 16);
         /// <summary>
         /// The per-match lists are sized 1x12 for everyone, and 1x6 for each team. ResetTablas
         /// rebuilds them with the same sizes, so both places must be kept in step.
