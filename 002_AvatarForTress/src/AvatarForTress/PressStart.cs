@@ -47,7 +47,7 @@ namespace AvatarForTress
         }
 
         /// <summary>
-        /// Runs when any gamer signs in and asks for the avatar of DataGame.signedJugador;
+        /// Asks for the avatar of DataGame.signedJugador once that profile is taken on;
         /// exceptions from the request are swallowed.
         /// </summary>
         private void SignedInGamer_SignedIn(object sender, SignedInEventArgs e)
@@ -171,8 +171,7 @@ namespace AvatarForTress
                 else if (!iniLoading && signedJugador != null)
                 {
                     // First sign-in since start-up: choose storage, remember this controller and
-                    // profile, set presence to AtMenu, and subscribe so the avatar is requested
-                    // once a sign-in event fires.
+                    // profile, set presence to AtMenu, and ask for the profile's avatar.
                     if (DataGame.signedJugador == null)
                     {
                         AvatarForTress.SelectStorage();
@@ -189,9 +188,9 @@ namespace AvatarForTress
 
                         iniLoading = true;
 
-                        // Each pass through these branches adds another handler, so repeated
-                        // sign-ins subscribe more than once.
-                        SignedInGamer.SignedIn += new EventHandler<SignedInEventArgs>(SignedInGamer_SignedIn);
+                        // The profile is already signed in, so no sign-in event is coming:
+                        // the avatar is asked for now.
+                        SignedInGamer_SignedIn(this, null);
                     }
                     else if (DataGame.signedJugador != signedJugador)
                     {
@@ -207,7 +206,7 @@ namespace AvatarForTress
 
                         iniLoading = true;
 
-                        SignedInGamer.SignedIn += new EventHandler<SignedInEventArgs>(SignedInGamer_SignedIn);
+                        SignedInGamer_SignedIn(this, null);
                     }
                     else
                     {
