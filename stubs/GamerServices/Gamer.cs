@@ -47,16 +47,14 @@ namespace Microsoft.Xna.Framework.GamerServices
             pendingSignIns.Add(gamer);
         }
 
-        /// <summary>Raises SignedIn for profiles signed in since the last call. The game subscribes only
-        /// after it has seen the profile in SignedInGamers, so sign-ins wait until someone listens.</summary>
+        /// <summary>Raises SignedIn for profiles signed in since the last call.</summary>
         internal static void RaisePending()
         {
-            if (SignedIn == null)
-                return;
             SignedInGamer[] gamers = pendingSignIns.ToArray();
             pendingSignIns.Clear();
             foreach (SignedInGamer gamer in gamers)
-                SignedIn(null, new SignedInEventArgs(gamer));
+                if (SignedIn != null)
+                    SignedIn(null, new SignedInEventArgs(gamer));
         }
     }
 

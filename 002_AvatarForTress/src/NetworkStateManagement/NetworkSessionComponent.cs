@@ -298,7 +298,7 @@ namespace NetworkStateManagement
 
 			// This is an alias, not a copy: removing through maIndexLastMatch edits
 			// DataGame.listaUltimaPartida itself.
-			Dictionary<string, int[]> maIndexLastMatch = DataGame.listaUltimaPartida;
+			Dictionary<string, JugadorPuntosPartida> maIndexLastMatch = DataGame.listaUltimaPartida;
 			if (maIndexLastMatch.Count > 0)
 			{
 				if (maIndexLastMatch.ContainsKey(e.Gamer.Gamertag))
@@ -307,7 +307,7 @@ namespace NetworkStateManagement
 				}
 			}
 			// verifica que exista registro del que se fue de la sesion de juego
-			if (DataGame.typeMacthPlaying == TypeMacthPlaying.vsPlayer)
+			if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
 			{
 				// In vsPlayer matches all scores sit in one table. Any other match type is treated
 				// as teams, and the leaver is removed from blue if found there, otherwise from
