@@ -21,6 +21,9 @@ namespace AvatarForTress
 {
     public class RRAvatarRagdoll
     {
+        /// <summary>Collision group of the ragdoll's bodies: the group of the other players' bodies.</summary>
+        static class CollisionType { public const int Enemy = 2; }
+
         AvatarRenderer avatarRender = null;
         DigitalRune.Physics.Simulation simulation;
 
