@@ -1,0 +1,29 @@
+// Stand-in for the DigitalRune namespaces that the game's using lines name without using any of their types.
+// A namespace exists only when a type is declared in it (or in a namespace below it), so each gets one empty marker.
+namespace DigitalRune.Animation.Easing { internal static class NamespaceMarker { } }
+namespace DigitalRune.Animation.Traits { internal static class NamespaceMarker { } }
+namespace DigitalRune.Collections { internal static class NamespaceMarker { } }
+namespace DigitalRune.DataStructures { internal static class NamespaceMarker { } }
+namespace DigitalRune.Diagnostics { internal static class NamespaceMarker { } }
+namespace DigitalRune.Game.Input { internal static class NamespaceMarker { } }
+namespace DigitalRune.Geometry.Collisions.Algorithms { internal static class NamespaceMarker { } }
+namespace DigitalRune.Geometry.Partitioning { internal static class NamespaceMarker { } }
+namespace DigitalRune.Graphics.Default { internal static class NamespaceMarker { } }
+namespace DigitalRune.Graphics.Effects { internal static class NamespaceMarker { } }
+namespace DigitalRune.Mathematics.Collections { internal static class NamespaceMarker { } }
+namespace DigitalRune.Mathematics.Interpolation { internal static class NamespaceMarker { } }
+namespace DigitalRune.Mathematics.Parser { internal static class NamespaceMarker { } }
+namespace DigitalRune.Physics.Collisions.Algorithms { internal static class NamespaceMarker { } }
+namespace DigitalRune.Physics.Constraints { internal static class NamespaceMarker { } }
+namespace DigitalRune.Physics.ContactGeneration { internal static class NamespaceMarker { } }
+namespace DigitalRune.Physics.Dynamics { internal static class NamespaceMarker { } }
+namespace DigitalRune.Physics.ForceFields { internal static class NamespaceMarker { } }
+namespace DigitalRune.Physics.Forces { internal static class NamespaceMarker { } }
+namespace DigitalRune.Physics.Joints { internal static class NamespaceMarker { } }
+namespace DigitalRune.Physics.Specialized.ConstraintControl { internal static class NamespaceMarker { } }
+namespace DigitalRune.Physics.Specialized.RagdollFactories { internal static class NamespaceMarker { } }
+namespace DigitalRune.Physics.Specialized.RagdollHelper { internal static class NamespaceMarker { } }
+namespace DigitalRune.Physics.Specialized.RagdollPartTemplates { internal static class NamespaceMarker { } }
+namespace DigitalRune.Physics.Specialized.Tunneling { internal static class NamespaceMarker { } }
+namespace DigitalRune.Physics.Specialized.VehicleHelper { internal static class NamespaceMarker { } }
+namespace DigitalRune.ServiceLocation { internal static class NamespaceMarker { } }
