@@ -256,9 +256,9 @@ namespace NetworkStateManagement
 				PlayerData welLocalGamer = networkSession.LocalGamers[0].Tag as PlayerData;
 				if (welLocalGamer != null)
 				{
-					// Packet layout: one byte with PacketIdentification.CharacterPlay, followed by
+					// Packet layout: one byte with PacketTypes.NewPlayer, followed by
 					// the serialized PlayerData; the receiver must read them in that order.
-					packetWriter.Write((byte)PacketIdentification.CharacterPlay);
+					packetWriter.Write((byte)PacketTypes.NewPlayer);
 					welLocalGamer.Serialize(packetWriter);
 					// ReliableInOrder, with the newcomer as the only recipient, so just that gamer
 					// receives the sender's state, and in sequence.
