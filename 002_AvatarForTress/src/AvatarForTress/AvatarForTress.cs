@@ -378,6 +378,8 @@ namespace AvatarForTress
         void PrepareDeviceSettings(object sender, PreparingDeviceSettingsEventArgs e)
         {
             e.GraphicsDeviceInformation.PresentationParameters.RenderTargetUsage = RenderTargetUsage.PlatformContents;
+            // 4 samples, which GL drivers offer, rather than the maximum that a GL window may refuse.
+            e.GraphicsDeviceInformation.PresentationParameters.MultiSampleCount = 4;
         }
 
         protected override void Initialize()

@@ -65,10 +65,8 @@ namespace AvatarForTress
             else if (entry == sensitivityMenuEntry)
                 DataGame.sensivilidadMando = MathHelper.Clamp(DataGame.sensivilidadMando + 0.5f * direction, 0.5f, 5f);
 
-            if (DataGame.fxVolumen != null)
-                DataGame.fxVolumen.SetVolume(0.01f * DataGame.volumenSonido);
-            if (DataGame.musicVolumen != null)
-                DataGame.musicVolumen.SetVolume(0.01f * DataGame.volumenMusica);
+            DataGame.fxVolumen.SetVolume(0.01f * DataGame.volumenSonido);
+            DataGame.musicVolumen.SetVolume(0.01f * DataGame.volumenMusica);
 
             SetMenuEntryText();
         }
