@@ -700,7 +700,7 @@ namespace AvatarForTress
             {
                 danojugadorAcumulado += damageAmount;
 
-                energiaVidaJugador -= danojugadorAcumulado;
+                energiaVidaJugador -= damageAmount;
 
                 this.tiempoRecuperacion = this.tiempoMaximoRecuperacion;
 

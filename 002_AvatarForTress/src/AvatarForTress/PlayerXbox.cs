@@ -1240,10 +1240,9 @@ namespace AvatarForTress{
                                         statePlayer = animaciones.DispararPistola;
                                         #endregion
 
-                                        // The flash must come before the hit test. It removes one
-                                        // round, while the hit test needs a round to be present.
-                                        // With exactly one round left, it is spent before the ray
-                                        // is cast.
+                                        // The flash comes before the hit test. The hit test
+                                        // casts the ray and then spends the round, so the last
+                                        // round hits too.
                                         RealizaFogonazoDisparo();
 
                                         CompruebaDisparo(simulation, CameraPosition, directionCamera);
@@ -3406,6 +3405,7 @@ namespace AvatarForTress{
                     #endregion
                 }
 
+                GetWeaponUse.municionCargadorUso--;
             }
         }
 
@@ -3444,7 +3444,6 @@ namespace AvatarForTress{
             if (GetWeaponUse.municionCargadorUso > 0)
             {
 
-                GetWeaponUse.municionCargadorUso--;
                 #region Particulas y sonido de prueba jugador
                 //caso de ser el juegador
                 if (TypePlayerInGame == TypePlayer.PlayerAvatar)

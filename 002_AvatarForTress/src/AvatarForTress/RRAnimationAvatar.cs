@@ -109,7 +109,7 @@ namespace AvatarForTress
         {
             // Reads the top slot's animation, so a Play that fills the top slot must have run
             // before this is read.
-            get { return animationTop.CurrentPosition.Milliseconds; }
+            get { return (int)animationTop.CurrentPosition.TotalMilliseconds; }
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace AvatarForTress
         /// </summary>
         public int GetTimeAnimationLower
         {
-            get { return animationLower.CurrentPosition.Milliseconds; }
+            get { return (int)animationLower.CurrentPosition.TotalMilliseconds; }
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace AvatarForTress
         /// </summary>
         public int GetTimeLengthAnimationTop
         {
-            get { return animationTop.Length.Milliseconds; }
+            get { return (int)animationTop.Length.TotalMilliseconds; }
 
         }
 
@@ -135,7 +135,7 @@ namespace AvatarForTress
         /// </summary>
         public int GetTimeLengthAnimationLower
         {
-            get { return animationLower.Length.Milliseconds; }
+            get { return (int)animationLower.Length.TotalMilliseconds; }
         }
 
 
