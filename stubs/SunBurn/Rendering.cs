@@ -52,12 +52,15 @@ namespace SynapseGaming.LightingSystem.Rendering
     {
         public bool ClearBackBufferEnabled { get; set; } = true;
 
-        /// <summary>Draws nothing; clears the back buffer when ClearBackBufferEnabled.</summary>
+        /// <summary>
+        /// Draws no scene. A rendered scene covers the whole frame, cleared or not; in its place the
+        /// frame is cleared, so nothing of the last frame stays on screen.
+        /// </summary>
         public void Render()
         {
             IGraphicsDeviceService graphics = SunBurnCoreSystem.Services == null ? null :
                 SunBurnCoreSystem.Services.GetService(typeof(IGraphicsDeviceService)) as IGraphicsDeviceService;
-            if (ClearBackBufferEnabled && graphics != null && graphics.GraphicsDevice != null)
+            if (graphics != null && graphics.GraphicsDevice != null)
                 graphics.GraphicsDevice.Clear(Color.Black);
         }
     }
