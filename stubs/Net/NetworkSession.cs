@@ -569,8 +569,8 @@ namespace Microsoft.Xna.Framework.Net
             TcpClient client = new TcpClient();
             try
             {
-                if (client.ConnectAsync(address, port).Wait(1000))
-                    return new Link(client) { ReceiveTimeout = 5000 };
+                client.Connect(address, port);
+                return new Link(client) { ReceiveTimeout = 5000 };
             }
             catch (Exception)
             {
