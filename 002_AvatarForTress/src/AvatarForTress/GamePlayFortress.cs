@@ -110,7 +110,7 @@ namespace AvatarForTress
         bool mesanjeEsperadoPlayers = false;
         int framescuentaEspera = 50;
         int posicionEquipoAzul = 0;
-        int posicionEquipoRojo = 8;
+        int posicionEquipoRojo = 0;
         int zonaSalida = 0;
         DigitalRune.Mathematics.Algebra.Vector3F[] posicionesImpulsos = new DigitalRune.Mathematics.Algebra.Vector3F[4];
         private TimeSpan latency = default(TimeSpan);
@@ -2163,7 +2163,7 @@ namespace AvatarForTress
                                 {
                                     if (sender != null)
                                     {
-                                        PlayerData data = _networkSession.AllGamers[0].Tag as PlayerData;
+                                        PlayerData data = sender.Tag as PlayerData;
                                         data.playerStateLive = GameState.playGame;
                                         GameState playGameTest = (GameState)packetReader.ReadByte();
                                         if (playGameTest == GameState.EndGame)
@@ -2325,7 +2325,7 @@ namespace AvatarForTress
                             {
                                 posicionInicial = DataGame.zonaSalidaTeamDeatmatch[1, posicionEquipoRojo];
                                 posicionEquipoRojo++;
-                                if (posicionEquipoRojo > 15) posicionEquipoRojo = 8;
+                                if (posicionEquipoRojo > 7) posicionEquipoRojo = 0;
                             }
                             else
                             {

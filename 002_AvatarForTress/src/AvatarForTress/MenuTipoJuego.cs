@@ -279,7 +279,7 @@ namespace AvatarForTress
                                 if ((int)availableSessions[DataGame.numeroSesionUnido].CurrentGamerCount > 11) //12
                                 {
                                     bool cambiodesesion = false;
-                                    for (int i = DataGame.numeroSesionUnido;i<(availableSessions.Count - 1);i++)
+                                    for (int i = DataGame.numeroSesionUnido;i<availableSessions.Count;i++)
                                     {
                                         if ((int)availableSessions[i].CurrentGamerCount < 12)
                                         {
@@ -290,7 +290,7 @@ namespace AvatarForTress
                                     }
                                     if (!cambiodesesion)
                                     {
-                                        for (int i = 0; i < (availableSessions.Count - 1); i++)
+                                        for (int i = 0; i < availableSessions.Count; i++)
                                         {
                                             if ((int)availableSessions[i].CurrentGamerCount < 12)
                                             {

@@ -271,10 +271,10 @@ namespace AvatarForTress
                     this._typeWeapon = TypeWeapon.RifleB;
                     break;
                 case 3:
-                    this._typeWeapon = TypeWeapon.Gun;
+                    this._typeWeapon = TypeWeapon.RifleC;
                     break;
                 case 4:
-                    this._typeWeapon = TypeWeapon.RifleC;
+                    this._typeWeapon = TypeWeapon.Gun;
                     break;
                 case 5:
                     this._typeWeapon = TypeWeapon.Sniper;

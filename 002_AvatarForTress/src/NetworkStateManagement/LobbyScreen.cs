@@ -528,7 +528,7 @@ namespace NetworkStateManagement
                                         PlayerData playerData = gamer.Tag as PlayerData;
                                         if (playerData != null)
                                         {
-                                            if ((++mitad) == temBlue)
+                                            if ((++mitad) <= temBlue)
                                             {
                                                 if (temBlue < maxPlayerPanel)
                                                 {
