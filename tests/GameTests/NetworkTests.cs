@@ -229,7 +229,7 @@ namespace GameTests
             Assert.Equal(new object[] { Session.Host.Id, false, (byte)TypeWeapon.RifleC },
                 new object[] { change.ReadByte(), change.ReadBoolean(), change.ReadByte() });
 
-            game.RunUntil(() => game.Top<GamePlayFortress>() != null, 40);
+            game.RunUntil(() => game.Top<GamePlayFortress>() != null && peer.Session.SessionState == NetworkSessionState.Playing, 40);
             Assert.Equal(new[] { StateLooby.Inicio, StateLooby.Preparados, StateLooby.Listo },
                 peer.Packets(PacketTypes.timeLobby).Select(p => (StateLooby)p.ReadByte()).Distinct());
             Assert.Equal(NetworkSessionState.Playing, peer.Session.SessionState);
@@ -240,7 +240,9 @@ namespace GameTests
         {
             Peer peer;
             PlayMatch(out peer);
-            Assert.Contains(peer.Packets(PacketTypes.gamePlay), p => p.ReadByte() == (byte)GameState.playGame);
+            Peer copyPeer = peer;
+            game.RunUntil(() => copyPeer.Packets(PacketTypes.gamePlay).Any(p => p.ReadByte() == (byte)GameState.playGame)
+                && copyPeer.Packets(PacketTypes.salidaJugador).Count >= 2);
             Assert.Equal(new[] { Session.Host.Id, peer.Id }, peer.Packets(PacketTypes.salidaJugador).Select(p => p.ReadByte()));
 
             GamePlayer copy = ((PlayerData)Session.RemoteGamers[0].Tag).jugador;
