@@ -262,6 +262,20 @@ namespace GameTests
         }
 
         [Fact]
+        public void ReleasingTheAimAfterEmptyingTheMagazineTakesTheZoomOff()
+        {
+            Open();
+            Camera camera = Field<Camera>(match, "_camera");
+            float hipZoom = camera.Projection.M22;
+            player.WeaponPlayerMunicionCargadoUse = 2;
+            Run(Pad(Vector2.Zero, Vector2.Zero, 1), 1);
+            Run(Pad(Vector2.Zero, Vector2.Zero, 1, 1), 1);
+            Assert.Equal(0, player.WeaponPlayerMunicionCargadoUse);
+            Run(Pad(), 2);
+            Assert.Equal(hipZoom, camera.Projection.M22);
+        }
+
+        [Fact]
         public void RightTriggerFiresARoundWithTheWeaponCue()
         {
             Open();

@@ -2155,6 +2155,7 @@ namespace AvatarForTress{
 
                                 if (avatar.animation_IsPlayEnd((int)animaciones.DesapuntarRifle) && this.PlayerInput.TriggersLeft == 0)
                                 {
+                                    ZoomCamera = 0;
                                     avatar.animation_Stop((int)animaciones.DesapuntarRifle);
                                     avatar.animation_Play((int)animaciones.paradoRifle,SpeedParado);
                                     #region parapoder apuntar de nuevo
