@@ -155,6 +155,12 @@ namespace GameTests
             return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
         }
 
+        /// <summary>The distance along the ground: the copy's height is its own, as it falls after its spawn.</summary>
+        static float Across(Vector3 a, Vector3 b)
+        {
+            return Vector2.Distance(new Vector2(a.X, a.Z), new Vector2(b.X, b.Z));
+        }
+
         NetworkSession Session { get { return (NetworkSession)game.Game.Services.GetService(typeof(NetworkSession)); } }
 
         /// <summary>As a player: from the main menu, Start Game, Player Match; runs until the lobby is up.</summary>
@@ -193,7 +199,9 @@ namespace GameTests
             game.RunUntil(() => Session.AllGamers.Count == 2 && joined.Session.AllGamers.Count == 2);
             GamePlayFortress match = StartMatch();
             peer.Send(PacketTypes.PlayerState, peer.Id, (byte)GameState.EndLoading);
-            game.RunUntil(() => DataGame.gamePlay == GameState.playGame, 30);
+            game.RunUntil(() => DataGame.gamePlay == GameState.playGame
+                && joined.Packets(PacketTypes.gamePlay).Any(p => p.ReadByte() == (byte)GameState.playGame)
+                && joined.Packets(PacketTypes.salidaJugador).Count >= 2, 30);
             return match;
         }
 
@@ -240,15 +248,12 @@ namespace GameTests
         {
             Peer peer;
             PlayMatch(out peer);
-            Peer copyPeer = peer;
-            game.RunUntil(() => copyPeer.Packets(PacketTypes.gamePlay).Any(p => p.ReadByte() == (byte)GameState.playGame)
-                && copyPeer.Packets(PacketTypes.salidaJugador).Count >= 2);
             Assert.Equal(new[] { Session.Host.Id, peer.Id }, peer.Packets(PacketTypes.salidaJugador).Select(p => p.ReadByte()));
 
             GamePlayer copy = ((PlayerData)Session.RemoteGamers[0].Tag).jugador;
             Vector3 to = copy.GetCharacterPosition.ToXna() + new Vector3(2, 0, 0);
             peer.SendInput(to, 20);
-            game.RunUntil(() => Vector3.Distance(copy.GetCharacterPosition.ToXna(), to) < 0.1f);
+            game.RunUntil(() => Across(copy.GetCharacterPosition.ToXna(), to) < 0.1f);
             game.RunUntil(() => peer.Packets(PacketTypes.PlayerInput).Count > 0);
         }
 
@@ -259,8 +264,9 @@ namespace GameTests
             PlayMatch(out peer);
             PlayerData host = (PlayerData)Session.LocalGamers[0].Tag, copy = (PlayerData)Session.RemoteGamers[0].Tag;
             float yaw = host.jugador.GetCharacterAlgleYaw;
-            peer.SendInput(host.jugador.GetCharacterPosition.ToXna() + 4 * new Vector3(-(float)Math.Sin(yaw), 0, -(float)Math.Cos(yaw)), 20);
-            game.RunFrames(30);
+            Vector3 to = host.jugador.GetCharacterPosition.ToXna() + 4 * new Vector3(-(float)Math.Sin(yaw), 0, -(float)Math.Cos(yaw));
+            peer.SendInput(to, 20);
+            game.RunUntil(() => Across(copy.jugador.GetCharacterPosition.ToXna(), to) < 0.1f);
             VirtualPad.Set(new GamePadState(Vector2.Zero, Vector2.Zero, 1, 0, new Buttons[0]));
             game.RunFrames(60);
             VirtualPad.Set(new GamePadState(Vector2.Zero, Vector2.Zero, 1, 1, new Buttons[0]));
