@@ -8,6 +8,7 @@ using DigitalRune.Geometry;
 using DigitalRune.Geometry.Shapes;
 using DigitalRune.Mathematics.Algebra;
 using DigitalRune.Physics;
+using DigitalRune.Physics.ForceEffects;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
@@ -202,6 +203,18 @@ namespace GameTests
             float yaw = player.GetCharacterAlgleYaw, pitch = player.GetCharacterAlglePitch;
             float seconds = (float)Run(Pad(Vector2.Zero, rightStick), 0.2);
             return new Vector2(player.GetCharacterAlgleYaw - yaw, player.GetCharacterAlglePitch - pitch) / seconds;
+        }
+
+        [Fact]
+        public void WalkingBobsTheCameraByAsLittleFarFromTheOrigin()
+        {
+            Open();
+            Camera camera = Field<Camera>(match, "_camera");
+            float sway = 0;
+            for (double t = 0; t < 0.5; t += Run(Pad(new Vector2(0, 1), Vector2.Zero)))
+                sway = Math.Max(sway, Math.Abs(camera.Pose.Position.X - Position.X));
+            Assert.True(Position.X > 20, "the player stands far from the origin");
+            Assert.InRange(sway, 0.0001f, 0.01f);
         }
 
         [Fact]
@@ -442,6 +455,72 @@ namespace GameTests
 
             Assert.Equal(1200, avatar.GetTimeAnimationTop);
             Assert.Equal(1500, avatar.GetTimeLengthAnimationTop);
+        }
+
+        static RRDescriptionAnimation Clip(int milliseconds, InfluenceAnimation influence, bool loop)
+        {
+            return new RRDescriptionAnimation
+            {
+                animation = new CustomAvatarAnimationPlayer("clip", TimeSpan.FromMilliseconds(milliseconds), null, null),
+                influence = influence,
+                Loop = loop,
+            };
+        }
+
+        static void Frames(RRAnimationAvatar avatar, int count)
+        {
+            for (int i = 0; i < count; i++)
+                avatar.UpdateAnimation(new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16)));
+        }
+
+        [Fact]
+        public void AWholeBodyClipAdvancesOnceAFrameAndALowerBlendLoopsAsItsOwnClip()
+        {
+            RRAnimationAvatar avatar = new RRAnimationAvatar();
+            avatar.animation_Add(1, Clip(1500, InfluenceAnimation.All, true));
+            avatar.animation_Add(2, Clip(300, InfluenceAnimation.Lower, true));
+            avatar.animation_Add(3, Clip(300, InfluenceAnimation.Lower, false));
+            avatar.animation_Play(1, 16);
+            Frames(avatar, 10);
+            Assert.Equal(160, avatar.GetTimeAnimationTop);
+
+            avatar.animation_Play(2, 16);
+            avatar.animation_PlayBlend(2, 3, 16);
+            Frames(avatar, 30);
+            Assert.Equal(300, avatar.GetTimeAnimationLower);
+        }
+
+        static Simulation WithGravity(out Gravity gravity)
+        {
+            Simulation simulation = new Simulation();
+            simulation.ForceEffects.Add(gravity = new Gravity());
+            simulation.ForceEffects.Add(new Damping());
+            return simulation;
+        }
+
+        [Fact]
+        public void EveryCharacterStaysOutOfTheGlobalGravity()
+        {
+            Gravity gravity;
+            Simulation simulation = WithGravity(out gravity);
+            Character local = new Character(), remote = new Character();
+            local.Inicialize(simulation, "local", Vector3F.Zero, TypePlayer.Local, 0, false);
+            remote.Inicialize(simulation, "remote", new Vector3F(5, 0, 0), TypePlayer.Remote, 0, false);
+            Assert.True(gravity.AreaOfEffect.Exclude(local.CharacterController.Body));
+            Assert.True(gravity.AreaOfEffect.Exclude(remote.CharacterController.Body));
+        }
+
+        [Fact]
+        public void ARemotePacketIsPlayedForwardOverItsDelay()
+        {
+            Gravity gravity;
+            Character remote = new Character();
+            remote.Inicialize(WithGravity(out gravity), "remote", Vector3F.Zero, TypePlayer.Remote, 0, false);
+            remote.paqueteRecibido = true;
+            float step = 1 / 60f;
+            remote.UpdateRemote(new GameTime(TimeSpan.FromSeconds(10), TimeSpan.FromSeconds(step)), TimeSpan.FromSeconds(0.1), 9.9f,
+                Vector3F.Zero, 0, 0, step, new Vector3F(0, 0, -1), 0, 0, false, false, 0, 3.5f);
+            Assert.InRange(-remote.simulationState._position.Z, 0.25f, 0.4f);
         }
 
         [Fact]

@@ -1,10 +1,12 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using AvatarForTress;
 using DalriNo;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using NetworkStateManagement;
 using Xunit;
@@ -85,6 +87,31 @@ namespace GameTests
             last.HandleInput(Press(Buttons.B));
             game.RunFrames(30);
             Assert.DoesNotContain(last, game.Screens.GetScreens());
+        }
+
+        [Fact]
+        public void BackingOutOfTheHighScoresAndControlsReleasesTheirTextures()
+        {
+            MainMenuScreen menu = NewMainMenu();
+            menu.HandleInput(Press(Buttons.DPadDown));
+            menu.HandleInput(Press(Buttons.DPadDown));
+            menu.HandleInput(Press(Buttons.A));
+            GameScreen scores = game.Top<TablaRecors>();
+            Texture2D background = (Texture2D)typeof(TablaRecors).GetField("backgroundTexture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scores);
+            scores.HandleInput(Press(Buttons.B));
+
+            OptionsMenuScreen options = new OptionsMenuScreen();
+            game.Screens.AddScreen(options, PlayerIndex.One);
+            for (int i = 0; i < 4; i++)
+                options.HandleInput(Press(Buttons.DPadDown));
+            options.HandleInput(Press(Buttons.A));
+            GameScreen controls = game.Screens.GetScreens().Last();
+            Texture2D picture = (Texture2D)controls.GetType().GetField("controlesTexture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(controls);
+            controls.HandleInput(Press(Buttons.B));
+
+            Assert.DoesNotContain(scores, game.Screens.GetScreens());
+            Assert.DoesNotContain(controls, game.Screens.GetScreens());
+            Assert.True(background.IsDisposed && picture.IsDisposed, "the screens' textures are released");
         }
 
         [Fact]

@@ -191,18 +191,31 @@ namespace GameTests
 
         /// <summary>Hosts a Player Match that a peer joins and starts it; the peer's copy tells it has loaded.
         /// Runs until the host's countdown is over.</summary>
-        GamePlayFortress PlayMatch(out Peer peer)
+        GamePlayFortress PlayMatch(out Peer peer, int gamers = 1)
         {
             OpenPlayerMatch();
-            peer = Peer.Join(game.Game);
+            peer = Peer.Join(game.Game, gamers);
             Peer joined = peer;
-            game.RunUntil(() => Session.AllGamers.Count == 2 && joined.Session.AllGamers.Count == 2);
+            game.RunUntil(() => Session.AllGamers.Count == gamers + 1 && joined.Session.AllGamers.Count == gamers + 1);
             GamePlayFortress match = StartMatch();
-            peer.Send(PacketTypes.PlayerState, peer.Id, (byte)GameState.EndLoading);
+            foreach (LocalNetworkGamer local in peer.Session.LocalGamers)
+                peer.Send(PacketTypes.PlayerState, local.Id, (byte)GameState.EndLoading);
             game.RunUntil(() => DataGame.gamePlay == GameState.playGame
                 && joined.Packets(PacketTypes.gamePlay).Any(p => p.ReadByte() == (byte)GameState.playGame)
-                && joined.Packets(PacketTypes.salidaJugador).Count >= 2, 30);
+                && joined.Packets(PacketTypes.salidaJugador).Count >= gamers + 1, 30);
             return match;
+        }
+
+        /// <summary>The top three that B's scoreboard names, with the kills given to the gamers in session order.</summary>
+        string[] Ranking(GamePlayFortress match, params int[] kills)
+        {
+            for (int i = 0; i < kills.Length; i++)
+                ((PlayerData)Session.AllGamers[i].Tag).GetSetAbatidosPartida = kills[i];
+            match.HandleInput(MenuTests.Press(Buttons.B));
+            ScoreGamePlay board = game.Top<ScoreGamePlay>();
+            string[] names = new[] { "_result", "_result2", "_result3" }.Select(f => (string)FieldOf(board, f).GetValue(board)).ToArray();
+            board.HandleInput(MenuTests.Press(Buttons.B));
+            return names;
         }
 
         [Fact]
@@ -210,6 +223,16 @@ namespace GameTests
         {
             Peer.Host(game.Game, 12);
             Peer open = Peer.Host(game.Game);
+            OpenPlayerMatch();
+            Assert.False(Session.IsHost);
+            game.RunUntil(() => open.Session.AllGamers.Count == 2);
+        }
+
+        [Fact]
+        public void PlayerMatchJoinsTheOnlyFoundSessionAfterAnEarlierJoin()
+        {
+            Peer open = Peer.Host(game.Game);
+            DataGame.numeroSesionUnido = 1;
             OpenPlayerMatch();
             Assert.False(Session.IsHost);
             game.RunUntil(() => open.Session.AllGamers.Count == 2);
@@ -280,6 +303,17 @@ namespace GameTests
             peer.Send(PacketTypes.PlayerDamage, (byte)0, host.idLive, Vector3.Zero, peer.Id);
             game.RunUntil(() => host.jugador.IsDie);
             Assert.Equal(new[] { 1, 1 }, new[] { copy.GetSetAbatidosPartida, host.GetSetMuertesPartida });
+        }
+
+        [Fact]
+        public void TheScoreboardNamesTheTopThreeByKills()
+        {
+            Peer peer;
+            GamePlayFortress match = PlayMatch(out peer, 3);
+            for (int i = 0; i < 4; i++)
+                ((PlayerData)Session.AllGamers[i].Tag).NamePlayer = "P" + i;
+            Assert.Equal(new[] { "1  P2", "2  P0", "3  P1" }, Ranking(match, 1, 0, 5, 0));
+            Assert.Equal(new[] { "1  P0", "2  P1", "3  P3" }, Ranking(match, 4, 3, 1, 2));
         }
 
         [Fact]

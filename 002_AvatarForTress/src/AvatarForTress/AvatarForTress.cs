@@ -118,6 +118,7 @@ namespace AvatarForTress
             Components.Add(new GamerServicesComponent(this));
             
             _particleSystemManager = new ParticleSystemManager();
+            ParticleSystemService = _particleSystemManager;
 
             // Register the service (so that services can look up the IParticleSystemService).
             Services.AddService(typeof(IParticleSystemService), _particleSystemManager);
@@ -314,6 +315,7 @@ namespace AvatarForTress
                         DataGame.xpNextRango = 2500;
                         DataGame.puntoJugadorTotales = 0;
                         DataGame.anteriorXp = 0;
+                        DataGame.acumulaXp = 0;
                     }
                 }
                 else
@@ -331,6 +333,7 @@ namespace AvatarForTress
                     DataGame.xpNextRango = 2500;
                     DataGame.puntoJugadorTotales = 0;
                     DataGame.anteriorXp = 0;
+                    DataGame.acumulaXp = 0;
                 }
                 // The score table comes last in the stream, so it is only rebuilt when every
                 // player record was read.
@@ -359,6 +362,7 @@ namespace AvatarForTress
                 DataGame.xpNextRango = 2500;
                 DataGame.puntoJugadorTotales = 0;
                 DataGame.anteriorXp = 0;
+                DataGame.acumulaXp = 0;
             }
             finally
             {

@@ -269,6 +269,7 @@ namespace AvatarFortress
 
             // Bones under BackLower take the waist clip; all others take the legs clip.
             rightArmBones = FindInfluencedBones(AvatarBone.BackLower, avatarRender.ParentBones);
+            finalBoneTransforms.Clear();
             for (int i = 0; i < 71; i++)
             {
                 finalBoneTransforms.Add(Matrix.Identity);
@@ -300,6 +301,7 @@ namespace AvatarFortress
             currentTypeOld = currentType;
 
             rightArmBones = FindInfluencedBones(AvatarBone.BackLower, avatarRender.ParentBones);
+            finalBoneTransforms.Clear();
             for (int i = 0; i < 71; i++)
             {
                 finalBoneTransforms.Add(Matrix.Identity);

@@ -121,7 +121,9 @@ namespace AvatarFortress
         public int TimeFramePies
         {
             get { return timeFramePies; }
-            set { timeFramePies = value; }
+            set { timeFramePies = value;
+                timeSpanPies = new TimeSpan(0, 0, 0, 0, (int)value);
+            }
         }
         public IAvatarAnimation AnimationCintura{
             get { return animationCintura; }

@@ -63,9 +63,9 @@ namespace AvatarForTress
 
             _poseView = Pose.Identity;
 
-            // Far plane is 70 here instead of 1000. ZoomCamera always rebuilds with a far plane of
-            // 1000, so the first zoom change drops this shorter view distance.
-            Projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(60.0f), device.Viewport.AspectRatio, 0.002f, 70f);
+            // The far plane is the view distance given here instead of 1000. ZoomCamera always
+            // rebuilds with a far plane of 1000, so the first zoom change drops this view distance.
+            Projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(60.0f), device.Viewport.AspectRatio, 0.002f, _viewDistance);
         }
 
         #endregion

@@ -321,12 +321,17 @@ namespace AvatarForTress
               
                 mLastCamPos = position;
             }
+            else
+            {
+                // No time has run, so there is nothing to smooth; the eyes stay at their height.
+                position.Y += eyeHeight;
+            }
 
             //Aplicacion del bobble
             Vector3F offSetBobble = Vector3F.Zero;
 
-            offSetBobble.X = position.X * bobOffset.X;
-            offSetBobble.Y = position.Y * bobOffset.Y;
+            offSetBobble.X = bobOffset.X;
+            offSetBobble.Y = bobOffset.Y;
             offSetBobble.Z = 0;
 
             offSetBobble = orientationOrigen.Rotate(offSetBobble);

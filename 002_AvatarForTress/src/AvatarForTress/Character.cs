@@ -226,9 +226,10 @@ namespace AvatarForTress
            
 
             // Takes the character body out of the global gravity and damping effects, because the
-            // controller applies its own gravity. It assumes the simulation already holds one
-            // Gravity and one Damping effect, or First() throws.
-            var globalAreaOfEffect = new GlobalAreaOfEffect { Exclude = body => body == CharacterController.Body };
+            // controller applies its own gravity; the bodies of the characters made before stay out.
+            // It assumes the simulation already holds one Gravity and one Damping effect, or First() throws.
+            var excluded = (_simulation.ForceEffects.OfType<Gravity>().First().AreaOfEffect as GlobalAreaOfEffect)?.Exclude;
+            var globalAreaOfEffect = new GlobalAreaOfEffect { Exclude = body => body == CharacterController.Body || (excluded != null && excluded(body)) };
 
             _simulation.ForceEffects.OfType<Gravity>().First().AreaOfEffect = globalAreaOfEffect;
             _simulation.ForceEffects.OfType<Damping>().First().AreaOfEffect = globalAreaOfEffect;
@@ -604,9 +605,9 @@ namespace AvatarForTress
         }
 
         /// <summary>
-        /// Advances the controller from a state's yaw and pitch. It clamps the pitch in the state
-        /// but never writes the position or yaw back to it, and it overwrites _orientation and
-        /// _moveDirection.
+        /// Advances a state by one step of the input, as Update does for the local player: its yaw
+        /// and pitch turn and its position moves at the walking velocity; the controller is moved
+        /// too. It overwrites _orientation and _moveDirection.
         /// </summary>
         public void actualizaDatosMovimiento(
              ref PlayerMoventState moventState,
@@ -621,6 +622,8 @@ namespace AvatarForTress
 
 
 
+            moventState._yaw += deltaYaw * _AngularVelocityMagnitude;
+            moventState._pitch += deltaPitch * _AngularVelocityMagnitude;
             moventState._pitch = MathHelper.Clamp(moventState._pitch, -1.0471975511965976f, +1.0471975511965976f); // MathHelper.ToRadians(60f)
             _orientation = QuaternionF.CreateRotationY(moventState._yaw) * QuaternionF.CreateRotationX(moventState._pitch);
 
@@ -634,6 +637,7 @@ namespace AvatarForTress
             _moveDirection.TryNormalize();
 
             Vector3F localMoveVelocity = _moveDirection * velocity;
+            moventState._position += localMoveVelocity * deltaTime;
 
 
 

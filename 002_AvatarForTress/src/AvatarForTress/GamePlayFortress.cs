@@ -747,6 +747,7 @@ namespace AvatarForTress
             _particleSystem = null;
             _particleBatch = null;
             ParticleSystemService.ParticleSystems.Clear();
+            simulationTask.Wait();
             _simulation.RigidBodies.Clear();
             DigitalRune.ResourcePool.ClearAll();
             _simulation = null;
@@ -777,6 +778,7 @@ namespace AvatarForTress
             else
             {
                 DataGame.gamePlay = GameState.Lobby;
+                this._screenManager.Game.Components.Remove(messageComponent);
                 messageComponent.clearService(this._screenManager.Game);
                 GC.Collect();
                 ScreenManager.AddScreen(new LobbyScreen(_networkSession), DataGame.playerIndex);
@@ -1250,6 +1252,7 @@ namespace AvatarForTress
             ray = new RayShape(positionGranada, rayDirection.Normalized, 20);
             ray.StopsAtFirstHit = true;
             rayCollisionObject = new CollisionObject(new GeometricObject(ray, Pose.Identity));
+            rayCollisionObject.CollisionGroup = 7;
             closest = _simulation.CollisionDomain.GetContacts(rayCollisionObject).FirstOrDefault();
             if (closest != null && closest.Count > 0)
             {
@@ -1267,6 +1270,7 @@ namespace AvatarForTress
             ray = new RayShape(positionGranada, rayDirection.Normalized, 20);
             ray.StopsAtFirstHit = true;
             rayCollisionObject = new CollisionObject(new GeometricObject(ray, Pose.Identity));
+            rayCollisionObject.CollisionGroup = 7;
             closest = _simulation.CollisionDomain.GetContacts(rayCollisionObject).FirstOrDefault();
             if (closest != null && closest.Count > 0)
             {
@@ -1356,6 +1360,7 @@ namespace AvatarForTress
                             {
                                 if (auxData.GetSetAbatidosPartida > data0.GetSetAbatidosPartida)
                                 {
+                                    data2 = data1;
                                     data1 = data0;
                                     data0 = auxData;
                                     continue;
@@ -1386,7 +1391,7 @@ namespace AvatarForTress
                                             {
                                                 if (auxData.GetSetAbatidosPartida > data2.GetSetAbatidosPartida)
                                                 {
-                                                    auxData = data2;
+                                                    data2 = auxData;
                                                     continue;
                                                 }
                                             }

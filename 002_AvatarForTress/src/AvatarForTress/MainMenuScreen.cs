@@ -263,6 +263,7 @@ namespace AvatarForTress
 							DataGame.xpNextRango = 2500;
 							DataGame.puntoJugadorTotales = 0;
 							DataGame.anteriorXp = 0;
+							DataGame.acumulaXp = 0;
 							DataGame.datosIniciados = true;
 						}
 					}

@@ -144,7 +144,7 @@ namespace AvatarForTress
 
                     // Uses the gamers chosen for ControllingPlayer, so this menu needs a
                     // controlling player for the cast. Any exception inside this block is caught
-                    // and nothing further is shown.
+                    // and shown on an error screen.
                     System.Collections.Generic.IEnumerable<SignedInGamer> gamers = NetworkSessionComponent.ChooseGamers(sessionType, (PlayerIndex)ControllingPlayer);
 
                     // Begin the asynchronous call to find the session
@@ -159,8 +159,9 @@ namespace AvatarForTress
                     // Add the screen
                     ScreenManager.AddScreen(netBusy, ControllingPlayer);
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
+                    ScreenManager.AddScreen(new NetworkErrorScreen(ex), ControllingPlayer);
                 }
             };
 
@@ -191,8 +192,9 @@ namespace AvatarForTress
             try
             {
                 // EndFind must receive the IAsyncResult from BeginFind; any exception here goes to
-                // the outer catch, which shows an error screen.
-                AvailableNetworkSessionCollection availableSessions = NetworkSession.EndFind(e.AsyncResult);
+                // the outer catch, which shows an error screen. The found list is kept in the
+                // field, which the join handler disposes.
+                availableSessions = NetworkSession.EndFind(e.AsyncResult);
 
                 do
                 {
@@ -253,13 +255,12 @@ namespace AvatarForTress
 
                             try
                             {
-                                // When the stored index is past the end of the list and there are
-                                // at least two sessions, it restarts at 0. For example, index 5
-                                // with 3 sessions becomes 0, and limit += 0 leaves limit
-                                // unchanged.
+                                // When the stored index is past the end of the list and there is
+                                // any session, it restarts at 0. For example, index 5 with 3
+                                // sessions becomes 0, and limit += 0 leaves limit unchanged.
                                 if (DataGame.numeroSesionUnido > availableSessions.Count - 1)
                                 {
-                                    if ((availableSessions.Count - 1) > 0)
+                                    if (availableSessions.Count > 0)
                                     {
                                         DataGame.numeroSesionUnido = 0;
                                         limit += DataGame.numeroSesionUnido;

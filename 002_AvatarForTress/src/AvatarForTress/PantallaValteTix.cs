@@ -79,6 +79,7 @@ namespace AvatarForTress
             // para no dejar referencias colgando y evitar 
             // excepciones de goto background
             backgroundTexture = null;
+            content.Unload();
             // Clearing the field before the base call leaves no texture reference on the screen
             // after unloading.
             base.UnloadContent();

@@ -373,11 +373,10 @@ namespace AvatarForTress
 
                         }
                     }
-                    else
+                    else if (GetCharacter.CharacterController.HasGroundContact)
                     {
-                        // For remote players this branch runs every frame while estaAire is true,
-                        // and nothing here clears estaAire or starts the cue; it only positions
-                        // the cue in 3D.
+                        // A remote player's landing clears estaAire and plays the cue in 3D.
+                        estaAire = false;
                         sonidoFinSalto = GetSoundBack.GetCue("FinalSalto");
                         if (!sonidoFinSalto.IsPlaying)
                         {
@@ -385,6 +384,7 @@ namespace AvatarForTress
                             _audioListenerSound.Position = DataGame.positionPlayerLocal;
                             _audioEmitterSound.Position =GetCharacterPose.Position.ToXna();
                             sonidoFinSalto.Apply3D(_audioListenerSound,_audioEmitterSound);
+                            sonidoFinSalto.Play();
                         }
                        
                     }
@@ -415,7 +415,7 @@ namespace AvatarForTress
                             saltoIniciado = false;
                         }
                     }
-                    else
+                    else if (GetCharacter.CharacterController.HasGroundContact)
                     {
                         sonidoFinSalto = GetSoundBack.GetCue("FinalSalto");
                         if (!sonidoFinSalto.IsPlaying)
@@ -424,7 +424,9 @@ namespace AvatarForTress
                             _audioListenerSound.Position = DataGame.positionPlayerLocal;
                             _audioEmitterSound.Position = GetCharacterPose.Position.ToXna();
                             sonidoFinSalto.Apply3D(_audioListenerSound, _audioEmitterSound);
+                            sonidoFinSalto.Play();
                         }
+                        saltoIniciado = false;
 
                     }
                 }
@@ -464,6 +466,7 @@ namespace AvatarForTress
                             _audioListenerSound.Position = DataGame.positionPlayerLocal;
                             _audioEmitterSound.Position =GetCharacterPose.Position.ToXna();
                             sonidoRecarga.Apply3D(_audioListenerSound, _audioEmitterSound);
+                            sonidoRecarga.Play();
                         }
                     }
 
@@ -492,7 +495,8 @@ namespace AvatarForTress
                     }
                     IsImpulse = true;
                     saltoIniciado = true;
-                    sonidoSalto = GetSoundBack.GetCue("salto");
+                    if (sonidoSalto == null || !sonidoSalto.IsPlaying)
+                        sonidoSalto = GetSoundBack.GetCue("salto");
                     if (!sonidoSalto.IsPlaying)
                     {
                         _audioListenerSound.Position = DataGame.positionPlayerLocal;
@@ -662,12 +666,12 @@ namespace AvatarForTress
             }
 
             //Obtenemos las bala que dispara el jugador y comprobamos si ha impactado sobre un objeto
-            if(PlayerInput.TriggersRight > 0.5f && PlayerInputOld.TriggersRight < 0.5f)
+            if(!IsDie && PlayerInput.TriggersRight > 0.5f && PlayerInputOld.TriggersRight < 0.5f)
             {
                 if (TypePlayerInGame == TypePlayer.Local)
 	                {
-	                RealizaFogonazoDisparo(CameraPosition.ToXna(),directionCamera.ToXna());
 	                CompruebaDisparo(simulation, CameraPosition, directionCamera);
+	                RealizaFogonazoDisparo(CameraPosition.ToXna(),directionCamera.ToXna());
 	                }
             }
 
@@ -1140,9 +1144,8 @@ namespace AvatarForTress
         public void RealizaFogonazoDisparo(Microsoft.Xna.Framework.Vector3 cameraPosition,Microsoft.Xna.Framework.Vector3 direction)
         {
 
-            // Ammo is decremented here, before CompruebaDisparo runs. So when Update calls both in
-            // that order with one round left, CompruebaDisparo sees zero and plays the click
-            // instead of casting the ray.
+            // Ammo is decremented here, so Update runs CompruebaDisparo first: with one round
+            // left the ray is still cast.
             if (GetWeaponUse.municionCargadorUso > 0)
             {
                 GetWeaponUse.municionCargadorUso--;

@@ -2104,7 +2104,8 @@ namespace AvatarForTress{
                     // comes down.
                     saltoIniciado = true;
 
-                    sonidoSalto = GetSoundBack.GetCue("salto");
+                    if (sonidoSalto == null || !sonidoSalto.IsPlaying)
+                        sonidoSalto = GetSoundBack.GetCue("salto");
                     if (TypePlayerInGame == TypePlayer.PlayerAvatar)
                     {
                         if (!sonidoSalto.IsPlaying)

@@ -302,7 +302,7 @@ namespace AvatarForTress
                         animationLower = animationList[keyBlendAnimation].animation;
                         animationLower.CurrentPosition = animationToLower.CurrentPosition;
                         speedAnimationLower = new TimeSpan(0, 0, 0, 0, speedAnimation);
-                        isLoopAnimationLower = animationList[keyAnimation].Loop;
+                        isLoopAnimationLower = animationList[keyBlendAnimation].Loop;
 
                         break;
                     case InfluenceAnimation.Top:
@@ -322,7 +322,7 @@ namespace AvatarForTress
                         animationLower = animationList[keyBlendAnimation].animation;
                         animationLower.CurrentPosition = animationToLower2.CurrentPosition;
                         speedAnimationLower = new TimeSpan(0, 0, 0, 0, speedAnimation);
-                        isLoopAnimationLower = animationList[keyAnimation].Loop;
+                        isLoopAnimationLower = animationList[keyBlendAnimation].Loop;
                         break;
                 }
             }
@@ -572,8 +572,9 @@ namespace AvatarForTress
                 }
             }
 
-            // The lower slot follows the same scaling rules, using its own speed and loop flag.
-            if (animationLowerPlay != -1)
+            // The lower slot follows the same scaling rules, using its own speed and loop flag; an
+            // instance the top slot already advanced (an All animation) is not advanced again.
+            if (animationLowerPlay != -1 && (animationTopPlay == -1 || animationLower != animationTop))
             {
 
 

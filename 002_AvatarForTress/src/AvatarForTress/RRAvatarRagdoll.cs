@@ -99,7 +99,14 @@ namespace AvatarForTress
                     // clears the flag.
                     isActive = true;
 
-                    // Activate the ragdoll.
+                    // Activate the ragdoll: its bodies are moved by the simulation from now on.
+                    foreach (var body in _ragdoll.Bodies)
+                    {
+                        if (body != null)
+                        {
+                            body.MotionType = DigitalRune.Physics.MotionType.Dynamic;
+                        }
+                    }
                     foreach (var motor in _ragdoll.Motors)
                     {
                         if (motor != null)
@@ -125,6 +132,13 @@ namespace AvatarForTress
         {
             // Requires update to have created the ragdoll first; before that, _ragdoll is null.
             isActive = false;
+            foreach (var body in _ragdoll.Bodies)
+            {
+                if (body != null)
+                {
+                    body.MotionType = DigitalRune.Physics.MotionType.Kinematic;
+                }
+            }
             _ragdoll.DisableMotors();
             _ragdoll.DisableJoints();
             _ragdoll.DisableLimits();

@@ -210,10 +210,10 @@ namespace AvatarForTress
                             else
                             {
                                 // Remote gamers add their match points to the running total on
-                                // their own PlayerData. Their entry in the overall table uses only
-                                // the match points.
+                                // their own PlayerData. Their entry in the overall table takes
+                                // that running total, as the local player's does.
                                 p.GetSetPuntosTotales += p.GetSetPuntosPartida;
-                                DalriNo.TopScoreEntry e = new DalriNo.TopScoreEntry(p.NamePlayer, p.GetSetPuntosPartida, p.GetSetMuertesPartida, p.GetSetAbatidosPartida, p.GetSePrestigio, p.GetSetRango);
+                                DalriNo.TopScoreEntry e = new DalriNo.TopScoreEntry(p.NamePlayer, p.GetSetPuntosTotales, p.GetSetMuertesPartida, p.GetSetAbatidosPartida, p.GetSePrestigio, p.GetSetRango);
                                 DataGame.mScores.addEntry(0, e, null);
 
                                 if (DataGame.typeMacthPlaying == TypeMacth.FreeForAll)
@@ -493,6 +493,7 @@ namespace AvatarForTress
         {
             tabla.Dispose();
             tabla = null;
+            content.Unload();
         }
 
         public override void Draw(GameTime gameTime)
@@ -507,9 +508,8 @@ namespace AvatarForTress
 
                 if (DataGame.typeMacthPlaying == TypeMacth.Team_Deathmatch)
                 {
-                    // The text is centred on a 1280x720 screen using its unscaled size, so at
-                    // scale 2 it is drawn down and to the right of true centre.
-                    ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, _result, new Vector2((1280f - ScreenManager.Font.MeasureString(_result).X) / 2, (720f - ScreenManager.Font.MeasureString(_result).Y) / 2), Color.White, 0, Vector2.Zero, 2, SpriteEffects.None, 0);
+                    // The text is centred on a 1280x720 screen using its size at scale 2.
+                    ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, _result, new Vector2((1280f - ScreenManager.Font.MeasureString(_result).X * 2) / 2, (720f - ScreenManager.Font.MeasureString(_result).Y * 2) / 2), Color.White, 0, Vector2.Zero, 2, SpriteEffects.None, 0);
                 }
                 else
                 {
@@ -523,14 +523,9 @@ namespace AvatarForTress
             else
             {
                 // Table origin, the same point where the table texture is drawn. The column header
-                // positions are offsets from it.
+                // positions are offsets from it; the headers are drawn over the table, after it.
                 int x = 190;
                 int y = 110;
-
-                ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "GamerTag", new Vector2(x + 159 + 130 - ScreenManager.Font.MeasureString("GamerTag").X / 2, y + 5), Color.White);
-                ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Score", new Vector2(x + 369 + 230 - ScreenManager.Font.MeasureString("Score").X / 2, y + 5), Color.White);
-                ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Kills", new Vector2(x + 520 + 230 - ScreenManager.Font.MeasureString("Kills").X / 2, y + 5), Color.White);
-                ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Deaths", new Vector2(x + 620 + 230 - ScreenManager.Font.MeasureString("Deaths").X / 2, y + 5), Color.White);
 
                 if (DataGame.typeMacthPlaying == TypeMacth.FreeForAll)
                 {
@@ -688,6 +683,11 @@ namespace AvatarForTress
                         }
                     }
                 }
+
+                ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "GamerTag", new Vector2(x + 159 + 130 - ScreenManager.Font.MeasureString("GamerTag").X / 2, y + 5), Color.White);
+                ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Score", new Vector2(x + 369 + 230 - ScreenManager.Font.MeasureString("Score").X / 2, y + 5), Color.White);
+                ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Kills", new Vector2(x + 520 + 230 - ScreenManager.Font.MeasureString("Kills").X / 2, y + 5), Color.White);
+                ScreenManager.SpriteBatch.DrawString(ScreenManager.Font, "Deaths", new Vector2(x + 620 + 230 - ScreenManager.Font.MeasureString("Deaths").X / 2, y + 5), Color.White);
             }
 
             ScreenManager.SpriteBatch.End();

@@ -154,6 +154,7 @@ namespace AvatarFortress {
         }
 
         public StarterGame125() {
+            StarterGame();
         }
 
         #endregion

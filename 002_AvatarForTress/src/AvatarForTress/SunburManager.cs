@@ -110,6 +110,8 @@ namespace AvatarFortress
       preferences.ShadowQuality = 1f;
 
       preferences.TextureSampling = SamplingPreference.Linear;
+
+      sceneInterface.ApplyPreferences(preferences);
     }
     void PrepareDeviceSettings(object sender, PreparingDeviceSettingsEventArgs e)
     {

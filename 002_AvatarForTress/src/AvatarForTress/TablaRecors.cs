@@ -54,12 +54,13 @@ namespace AvatarForTress
         }
         public override void UnloadContent()
         {
-            // The background texture is not disposed here, only the table and button textures.
+            // Unloading the screen's content manager releases the background texture too.
             tabla.Dispose();
             tabla = null;
             botonB.Dispose();
             botonB = null;
             sonido = null;
+            content.Unload();
         }
 
         public override void Draw(GameTime gameTime)

@@ -39,10 +39,10 @@ namespace AvatarForTress
     }
     public override void UnloadContent()
     {
-      // Only the references are dropped; the textures stay in the content manager and are not
-      // disposed here.
+      // The references are dropped and the screen's content manager releases the textures.
       credits = null;
       botonB = null;
+      content.Unload();
     }
     public override void HandleInput(InputState input)
     {

@@ -82,8 +82,7 @@ namespace NetworkStateManagement
             try
             {
                 // ControllingPlayer.Value throws when there is no controlling player. That
-                // failure, and any failure to start the find, is caught and ignored, so the menu
-                // stays as it is and no error screen appears.
+                // failure, and any failure to start the find, is shown on an error screen.
                 IEnumerable<SignedInGamer> gamers = NetworkSessionComponent.ChooseGamers(sessionType, ControllingPlayer.Value);
 
                 // No search properties are passed, so the search is not filtered by session
@@ -98,8 +97,9 @@ namespace NetworkStateManagement
 
                 ScreenManager.AddScreen(busyScreen, ControllingPlayer);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                ScreenManager.AddScreen(new NetworkErrorScreen(ex), ControllingPlayer);
             }
         }
         /// <summary>
@@ -118,9 +118,17 @@ namespace NetworkStateManagement
             bool marcadorPrimeraSesionActivo = false;
             int cont = 0;
      
-            // EndFind runs outside the loop's try, so this method does not turn a failure here
-            // into an error screen.
-            AvailableNetworkSessionCollection availableSessions = NetworkSession.EndFind(e.AsyncResult);
+            // EndFind runs outside the loop's try: a failure here is shown on an error screen at
+            // once. The found list is kept in the field, which the join handler disposes.
+            try
+            {
+                availableSessions = NetworkSession.EndFind(e.AsyncResult);
+            }
+            catch (Exception ex)
+            {
+                ScreenManager.AddScreen(new NetworkErrorScreen(ex), ControllingPlayer);
+                return;
+            }
 
             do
             {
@@ -178,10 +186,10 @@ namespace NetworkStateManagement
 
                             // The shared index moves forward after every join attempt, so repeated
                             // Play Online presses walk through the list. If it points past the end
-                            // and there are at least two sessions, it wraps to 0. With a single
-                            // session, the pass is marked as giving up.
+                            // and there is any session, it wraps to 0. With none, the pass is
+                            // marked as giving up.
                             if (DataGame.numeroSesionUnido > availableSessions.Count - 1) {
-                                if (availableSessions.Count - 1 > 0)
+                                if (availableSessions.Count > 0)
                                 {
                                     DataGame.numeroSesionUnido = 0;
                                     // Adding 0 leaves primeraSesion at 3; the flag stops the inner

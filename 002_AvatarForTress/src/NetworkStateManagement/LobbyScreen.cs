@@ -636,6 +636,8 @@ namespace NetworkStateManagement
                     {
                         networkSession.Dispose();
                         networkSession = null;
+                        // Without its session the lobby can neither draw nor take input.
+                        ScreenManager.RemoveScreen(this);
                     }
                 }
                 procesaLosPaquetes2();
@@ -1199,7 +1201,7 @@ namespace NetworkStateManagement
                     NetworkGamer sender;
                     networkSession.LocalGamers[0].ReceiveData(packetReader, out sender);
                     PacketTypes packetType = (PacketTypes)packetReader.ReadByte();
-                    PlayerData senderData = sender.Tag as PlayerData;
+                    PlayerData senderData = sender != null ? sender.Tag as PlayerData : null;
                     switch (packetType)
                     {
                         case PacketTypes.timeLobby:

@@ -130,6 +130,7 @@ namespace NetworkStateManagement
             if (gamer == null)
             {
                 LoadingScreen.Load(ScreenManager, false, DataGame.playerIndex, new PressStart(), null);
+                return;
             }
             if (input.IsMenuUp(ControllingPlayer))
             {

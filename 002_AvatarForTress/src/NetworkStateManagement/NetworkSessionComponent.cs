@@ -383,7 +383,8 @@ namespace NetworkStateManagement
         /// <summary>
         /// Stores the controller index and moves two static flags forward on each call. With a
         /// profile signed in, the first call selects storage, clears the cached avatar description,
-        /// subscribes SignedInGamer_SignedIn and sets iniLoading, then sets loadingAvatar in the
+        /// subscribes SignedInGamer_SignedIn once, starts loading that profile's avatar
+        /// description and sets iniLoading, then sets loadingAvatar in the
         /// same call. The second call resets both flags and invitacionAceptada, so a third call
         /// starts over.
         /// </summary>
@@ -404,7 +405,11 @@ namespace NetworkStateManagement
 						AvatarForTress.AvatarForTress.SelectStorage();
 						DataGame.avatarDescripcionJugador = null;
 						iniLoading = true;
+						SignedInGamer.SignedIn -= SignedInGamer_SignedIn;
 						SignedInGamer.SignedIn += SignedInGamer_SignedIn;
+						// The profile is signed in already, so no SignedIn event comes for it:
+						// its avatar description is asked for now.
+						SignedInGamer_SignedIn(null, new SignedInEventArgs(gamerProfileProvisional));
 					}
 					else if (!Guide.IsVisible)
 					{
@@ -417,6 +422,7 @@ namespace NetworkStateManagement
 							AvatarForTress.AvatarForTress.SelectStorage();
 							DataGame.avatarDescripcionJugador = null;
 							iniLoading = true;
+							SignedInGamer.SignedIn -= SignedInGamer_SignedIn;
 							SignedInGamer.SignedIn += SignedInGamer_SignedIn;
 						}
 					}

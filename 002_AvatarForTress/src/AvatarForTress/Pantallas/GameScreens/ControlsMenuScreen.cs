@@ -41,7 +41,7 @@ namespace AvatarForTress.Pantallas.GameScreens
            
             botonB = null;
             controlesTexture = null;
-           
+            content.Unload();
         }
         public override void HandleInput(InputState input)
         {
