@@ -115,7 +115,7 @@ namespace GameTests
             }
         }
 
-        static T Field<T>(object owner, string name)
+        internal static T Field<T>(object owner, string name)
         {
             for (Type type = owner.GetType(); type != null; type = type.BaseType)
             {
@@ -513,9 +513,8 @@ namespace GameTests
         [Fact]
         public void ARemotePacketIsPlayedForwardOverItsDelay()
         {
-            Gravity gravity;
             Character remote = new Character();
-            remote.Inicialize(WithGravity(out gravity), "remote", Vector3F.Zero, TypePlayer.Remote, 0, false);
+            remote.Inicialize(WithGravity(out _), "remote", Vector3F.Zero, TypePlayer.Remote, 0, false);
             remote.paqueteRecibido = true;
             float step = 1 / 60f;
             remote.UpdateRemote(new GameTime(TimeSpan.FromSeconds(10), TimeSpan.FromSeconds(step)), TimeSpan.FromSeconds(0.1), 9.9f,

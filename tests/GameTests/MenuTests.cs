@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using AvatarForTress;
 using DalriNo;
 using Microsoft.Xna.Framework;
@@ -97,7 +96,7 @@ namespace GameTests
             menu.HandleInput(Press(Buttons.DPadDown));
             menu.HandleInput(Press(Buttons.A));
             GameScreen scores = game.Top<TablaRecors>();
-            Texture2D background = (Texture2D)typeof(TablaRecors).GetField("backgroundTexture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(scores);
+            Texture2D background = MatchTests.Field<Texture2D>(scores, "backgroundTexture");
             scores.HandleInput(Press(Buttons.B));
 
             OptionsMenuScreen options = new OptionsMenuScreen();
@@ -106,7 +105,7 @@ namespace GameTests
                 options.HandleInput(Press(Buttons.DPadDown));
             options.HandleInput(Press(Buttons.A));
             GameScreen controls = game.Screens.GetScreens().Last();
-            Texture2D picture = (Texture2D)controls.GetType().GetField("controlesTexture", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(controls);
+            Texture2D picture = MatchTests.Field<Texture2D>(controls, "controlesTexture");
             controls.HandleInput(Press(Buttons.B));
 
             Assert.DoesNotContain(scores, game.Screens.GetScreens());
