@@ -20,7 +20,7 @@ namespace Activation {
         internal short QuotaValue = 32767;
         internal DateTime ExpirationDateValue = DateTime.MaxValue;
         internal TimeSpan TimeLimitValue;
-        internal string ExtraData;
+        internal string LicenseeNameValue;
         internal byte[] SignatureData;
         internal DateTime IssuedAt;
         internal int LifetimeValue;
@@ -368,7 +368,7 @@ namespace Activation {
         {
             get
             {
-                bool isValid = Refresh();
+                Refresh();
                 return ExpirationDateValue;}
 
             set
@@ -456,7 +456,7 @@ namespace Activation {
             get
             {
                 Refresh();
-                return ExtraData;}
+                return LicenseeNameValue;}
 
             set
             {
@@ -464,8 +464,8 @@ namespace Activation {
                     throw new InvalidOperationException(Resources.GetString(
                     8910));}
 
-                ExtraData = value;
-                if (ExtraData != null && ExtraData.Length > 0) {
+                LicenseeNameValue = value;
+                if (LicenseeNameValue != null && LicenseeNameValue.Length > 0) {
                     StateFlags |= CacheFlags.c50d91cee4d16efc9bed4d0fc71df3ca6;
                     return;}
 
@@ -767,8 +767,8 @@ namespace Activation {
 		public string Content
 		{
 			get {
-				// Getters call Load first so they reflect stored state; the result is not checked.
-				bool loaded = Refresh();
+				// Getters call Refresh first so they reflect stored state; the result is not checked.
+				Refresh();
 				return content; }
 			set {
 				// Setters require initialization so changes are not made before the stored state
@@ -783,11 +783,11 @@ namespace Activation {
 		}
 		public bool HasContent
 		{
-			get { bool loaded = Refresh(); return (StateFlags & CacheFlags.ContentSet) != 0; }
+			get { Refresh(); return (StateFlags & CacheFlags.ContentSet) != 0; }
 		}
 		public bool BlockVirtualMachine
 		{
-			get { bool loaded = Refresh(); return (StateFlags & CacheFlags.BlockVirtualMachine) != 0; }
+			get { Refresh(); return (StateFlags & CacheFlags.BlockVirtualMachine) != 0; }
 			set {
 				if (IsInitialized == false) throw new InvalidOperationException(Resources.GetString(8910)); // have to initialize before setting
 				if (value) StateFlags |= CacheFlags.BlockVirtualMachine;
@@ -797,7 +797,7 @@ namespace Activation {
 		}
 		public bool IsLocked
 		{
-			get { bool loaded = Refresh(); return (StateFlags & CacheFlags.Locked) != 0; }
+			get { Refresh(); return (StateFlags & CacheFlags.Locked) != 0; }
 			set {
 				if (IsInitialized == false) throw new InvalidOperationException(Resources.GetString(8910)); // have to initialize before setting
 				if (value) StateFlags |= CacheFlags.Locked;
@@ -808,7 +808,7 @@ namespace Activation {
 		[ComVisible(false)]
 		public bool IsPersistent
 		{
-			get { bool loaded = Refresh(); return (StateFlags & CacheFlags.Persistent) != 0; }
+			get { Refresh(); return (StateFlags & CacheFlags.Persistent) != 0; }
 			set {
 				if (IsInitialized == false) throw new InvalidOperationException(Resources.GetString(8910)); // have to initialize before setting
 				// Mask is every flag except Persistent; clearing is tested first, so false is the
@@ -868,7 +868,7 @@ namespace Activation {
 		public int Lifetime
 		{
 			get {
-				bool loaded = Refresh();
+				Refresh();
 				return LifetimeValue; }
 			set {
 				if (IsInitialized == false) throw new InvalidOperationException(Resources.GetString(8910)); // have to initialize before setting
