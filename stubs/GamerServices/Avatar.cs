@@ -24,7 +24,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// <summary>Height in metres, between 1.5 and 1.85, taken from the first byte.</summary>
         public float Height
         {
-            get { return Description != null && Description.Length > 0 ? 1.5f + Description[0] * 0.35f / 255f : 1.7f; }
+            get { return Description != null && Description.Length > 0 ? 1.5f + Description[0] * 0.35f / byte.MaxValue : 1.7f; }
         }
 
         public static AvatarDescription CreateRandom()
@@ -73,7 +73,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public class AvatarRenderer
     {
-        internal const int BoneCount = 71;
+        public const int BoneCount = 71;
 
         static readonly ReadOnlyCollection<int> parentBones;
         static readonly ReadOnlyCollection<Matrix> bindPose;

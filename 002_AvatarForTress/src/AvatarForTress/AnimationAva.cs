@@ -46,7 +46,7 @@ namespace AvatarFortress
         /// <summary>
         /// List of the transform matrix bones of the avatar
         /// </summary>
-         List<Matrix> finalBoneTransforms = new List<Matrix>(71);
+         List<Matrix> finalBoneTransforms = new List<Matrix>(AvatarRenderer.BoneCount);
 
         //********************Matrix of every bone in world space
         List<Matrix> bonesWorldSpace;
@@ -58,7 +58,7 @@ namespace AvatarFortress
          TimeSpan animacionVelocidad = new TimeSpan(0, 0, 0, 0, 64);
 #region "Right arm bones
         //---------------------Right arm bones
-        List<int> rightArmBones;
+        List<int> upperBodyBones;
 
         #endregion
         #endregion

@@ -154,9 +154,9 @@ namespace AvatarFortress
         /// The avatar skeleton has 71 bones; every per-bone list here is filled to that size before
         /// use.
         /// </summary>
-        List<Matrix> finalBoneTransforms = new List<Matrix>(71);
+        List<Matrix> finalBoneTransforms = new List<Matrix>(AvatarRenderer.BoneCount);
         List<Matrix> bonesWorldSpace;
-        List<int> rightArmBones;
+        List<int> upperBodyBones;
         Avatar avatar;
         private TimeSpan animacionVelocidad = new TimeSpan(0,0,0,0,64);
         public static Vector3 _posicionCamaraCabeza = Vector3.Zero;
@@ -179,23 +179,23 @@ namespace AvatarFortress
         }
 
         /// <summary>
-        /// The local player is placed with tmp2 and a remote one with tmp; the other matrix is
+        /// The local player is placed with posicionLocal and a remote one with posicionRemoto; the other matrix is
         /// ignored.
         /// </summary>
-        public void update(bool animacionInversa, Matrix tmp,
+        public void update(bool animacionInversa, Matrix posicionRemoto,
             GameTime gameTime, 
-            Matrix tmp2, 
+            Matrix posicionLocal, 
             bool remoto)
         {
             Matrix posicionJugador = Matrix.Identity;
 
             _remoto = remoto;
             if(!remoto){
-                posicionJugador = tmp2;
+                posicionJugador = posicionLocal;
             }
             else
             {
-                posicionJugador = tmp;
+                posicionJugador = posicionRemoto;
             }
 
 
@@ -204,7 +204,7 @@ namespace AvatarFortress
                 // Clips advance before the bone blend so the weapon is attached to this frame's
                 // pose, not the previous one.
                 animacionActual.UpdateAnimations();
-                if (rightArmBones != null)
+                if (upperBodyBones != null)
                 {
                     UpdateTransforms();
                 }
@@ -268,15 +268,15 @@ namespace AvatarFortress
             currentTypeOld = currentType;
 
             // Bones under BackLower take the waist clip; all others take the legs clip.
-            rightArmBones = FindInfluencedBones(AvatarBone.BackLower, avatarRender.ParentBones);
+            upperBodyBones = FindInfluencedBones(AvatarBone.BackLower, avatarRender.ParentBones);
             finalBoneTransforms.Clear();
-            for (int i = 0; i < 71; i++)
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
             {
                 finalBoneTransforms.Add(Matrix.Identity);
             }
 
-            bonesWorldSpace = new List<Matrix>(71);
-            for (int i = 0; i < 71; i++)
+            bonesWorldSpace = new List<Matrix>(AvatarRenderer.BoneCount);
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
             {
                 bonesWorldSpace.Add(Matrix.Identity);
             }
@@ -300,15 +300,15 @@ namespace AvatarFortress
             currentType = AnimationType.parado;
             currentTypeOld = currentType;
 
-            rightArmBones = FindInfluencedBones(AvatarBone.BackLower, avatarRender.ParentBones);
+            upperBodyBones = FindInfluencedBones(AvatarBone.BackLower, avatarRender.ParentBones);
             finalBoneTransforms.Clear();
-            for (int i = 0; i < 71; i++)
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
             {
                 finalBoneTransforms.Add(Matrix.Identity);
             }
 
-            bonesWorldSpace = new List<Matrix>(71);
-            for (int i = 0; i < 71; i++)
+            bonesWorldSpace = new List<Matrix>(AvatarRenderer.BoneCount);
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
             {
                 bonesWorldSpace.Add(Matrix.Identity);
             }
@@ -359,8 +359,7 @@ namespace AvatarFortress
         /// </summary>
         public void AplicaAnimacion(EstadoCintura estC, EstadoPies estP)
         {
-            EstadoPies estPNuevo = estP;
-            switch (estPNuevo)
+            switch (estP)
             {
                 case EstadoPies.andando:
                     this.actualizaCinturaAndando(this.estadoCinturaOld, estC);
@@ -412,9 +411,9 @@ namespace AvatarFortress
             {
                 finalBoneTransforms[i] = animationTransformsPies[i];
             }
-            for (int i = 0; i < rightArmBones.Count; i++)
+            for (int i = 0; i < upperBodyBones.Count; i++)
             {
-                finalBoneTransforms[rightArmBones[i]] = animationTransformsCintura[rightArmBones[i]];
+                finalBoneTransforms[upperBodyBones[i]] = animationTransformsCintura[upperBodyBones[i]];
                 
             }
             avatar.SkinBones = finalBoneTransforms;
@@ -431,7 +430,7 @@ namespace AvatarFortress
 
             IList<int> parentBones = renderer.ParentBones;
 
-            for (int bone = 0; bone < 71; bone++)
+            for (int bone = 0; bone < AvatarRenderer.BoneCount; bone++)
             {
                 Matrix parentTransform = parentBones[bone] != -1 ? boneToUpdate[parentBones[bone]] : avatar.World;
                 boneToUpdate[bone] = Matrix.Multiply(Matrix.Multiply(animationPoseBones[bone], bindPoseBones[bone]), parentTransform);
@@ -474,11 +473,7 @@ namespace AvatarFortress
                 {
                     if (avatarRender.State == AvatarRendererState.Ready)
                     {
-                        Matrix pecho2ToWorld;
-                        BoneInWorldSpace((AvatarBone)HuesoEncoje, out pecho2ToWorld);
-                        Matrix manoToWorld;
-                        BoneInWorldSpace((AvatarBone)HuesoManoDerecha, out manoToWorld);
-                        avatar.SkinBones[19] = avatar.SkinBones[19] * Matrix.CreateScale(.01f);
+                        avatar.SkinBones[HuesoEncoje] = avatar.SkinBones[HuesoEncoje] * Matrix.CreateScale(.01f);
                     }
                 }
             }

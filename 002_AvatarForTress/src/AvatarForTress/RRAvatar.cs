@@ -5,7 +5,7 @@
  * picks a local offset by player type and sizes the 71-entry pose list. Update places the avatar
  * by localMatrix times the caller's world matrix, advances both animations, copies the lower-body
  * pose and overlays BackLower and its descendants from the top animation, and for the player
- * shrinks bone 19. Both slots must have been filled by Play before Update.
+ * shrinks bone 19. Both slots must have been filled by animation_Play before Update.
  */
 using System;
 using System.Collections.Generic;
@@ -37,7 +37,7 @@ namespace AvatarForTress
         /// Holds one matrix per avatar bone (71). UpdateTransforms fills it by index, so its count
         /// must stay at 71.
         /// </summary>
-        List<Matrix> finalBoneTransforms = new List<Matrix>(71);
+        List<Matrix> finalBoneTransforms = new List<Matrix>(AvatarRenderer.BoneCount);
 
         List<Matrix> bonesWorldSpace;
 
@@ -45,7 +45,7 @@ namespace AvatarForTress
         /// Indices of BackLower and every bone descending from it, as found by FindInfluencedBones;
         /// these bones take their pose from the top animation.
         /// </summary>
-        List<int> rightArmBones;
+        List<int> upperBodyBones;
 
         /// <summary>
         /// Avatar con todo lo necesario para poder ser renderizado junto
@@ -135,23 +135,23 @@ namespace AvatarForTress
 
             // Bone indices come from the new renderer's ParentBones and rely on the
             // parent-before-child ordering that FindInfluencedBones uses.
-            rightArmBones = FindInfluencedBones(AvatarBone.BackLower, avatarRender.ParentBones);
+            upperBodyBones = FindInfluencedBones(AvatarBone.BackLower, avatarRender.ParentBones);
 
             // The list is cleared first because InicializaAvatar can run more than once; otherwise
             // it would grow past 71, and UpdateTransforms, which loops over its count, would index
             // beyond the animation's bones.
             finalBoneTransforms.Clear();
 
-            for (int i = 0; i < 71; i++)
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
             {
                 finalBoneTransforms.Add(Matrix.Identity);
             }
 
 
-            bonesWorldSpace = new List<Matrix>(71);
+            bonesWorldSpace = new List<Matrix>(AvatarRenderer.BoneCount);
 
             // initialize to identity matrices
-            for (int i = 0; i < 71; i++)
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
             {
                 bonesWorldSpace.Add(Matrix.Identity);
             }
@@ -234,20 +234,20 @@ namespace AvatarForTress
 
 
 
-            rightArmBones = FindInfluencedBones(AvatarBone.BackLower, avatarRender.ParentBones);
+            upperBodyBones = FindInfluencedBones(AvatarBone.BackLower, avatarRender.ParentBones);
 
             finalBoneTransforms.Clear();
 
-            for (int i = 0; i < 71; i++)
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
             {
                 finalBoneTransforms.Add(Matrix.Identity);
             }
 
             
-            bonesWorldSpace = new List<Matrix>(71);
+            bonesWorldSpace = new List<Matrix>(AvatarRenderer.BoneCount);
 
             // initialize to identity matrices
-            for (int i = 0; i < 71; i++)
+            for (int i = 0; i < AvatarRenderer.BoneCount; i++)
             {
                 bonesWorldSpace.Add(Matrix.Identity);
             }
@@ -297,10 +297,10 @@ namespace AvatarForTress
                 finalBoneTransforms[i] = bonesLower[i];
             }
 
-            for (int i = 0; i < rightArmBones.Count; i++)
+            for (int i = 0; i < upperBodyBones.Count; i++)
             {
 
-                finalBoneTransforms[rightArmBones[i]] = bonesTop[rightArmBones[i]];
+                finalBoneTransforms[upperBodyBones[i]] = bonesTop[upperBodyBones[i]];
 
 
             }
@@ -322,13 +322,9 @@ namespace AvatarForTress
             // Does nothing until the renderer has finished loading.
             if (avatarRender != null && avatarRender.State == AvatarRendererState.Ready)
             {
-                Matrix matrix2;
-                Matrix matrix;
-                this.BoneInWorldSpace(AvatarBone.Head, out matrix2);
-                this.BoneInWorldSpace((AvatarBone)49, out matrix);
                 // Scales bone 19 to 1% of the current pose. This must run once per Update, since a
                 // second call would multiply the scale down to 0.0001.
-                this.avatar.SkinBones[19] = this.avatar.SkinBones[19] * Matrix.CreateScale(0.01f);
+                this.avatar.SkinBones[(int)AvatarBone.Head] = this.avatar.SkinBones[(int)AvatarBone.Head] * Matrix.CreateScale(0.01f);
             }
         }
 
@@ -343,7 +339,7 @@ namespace AvatarForTress
 
             // Rotates bone 1 about X by -angle on top of this frame's pose. Update rebuilds
             // SkinBones from the animations, so the rotation must be reapplied after each Update.
-            avatar.SkinBones[1] = avatar.SkinBones[1] *
+            avatar.SkinBones[(int)AvatarBone.BackLower] = avatar.SkinBones[(int)AvatarBone.BackLower] *
                                    Matrix.CreateRotationX(-angle);
 
         }
@@ -356,17 +352,17 @@ namespace AvatarForTress
             {
                 IList<Matrix> bindPose = avatarRender.BindPose;
                 IList<int> parentBones = avatarRender.ParentBones;
-                int num = (int)Bone;
+                int boneIndex = (int)Bone;
                 
                     Result = Matrix.Identity;
                     // Walks from the bone up to the root, whose parent is -1, multiplying skin by
                     // bind pose for each bone. With XNA's row-vector order the child comes first,
                     // so a chain 5 → 1 → 0 gives M5 * M1 * M0.
-                    while (num != -1)
+                    while (boneIndex != -1)
                     {
-                        Matrix mat = Matrix.Multiply(avatar.SkinBones[num], bindPose[num]);
+                        Matrix mat = Matrix.Multiply(avatar.SkinBones[boneIndex], bindPose[boneIndex]);
                         Result = Matrix.Multiply(Result, mat);
-                        num = parentBones[num];
+                        boneIndex = parentBones[boneIndex];
                     }
                 
                 // Finally moves the pose from avatar space into the scene using avatar.World.
@@ -392,14 +388,14 @@ namespace AvatarForTress
             {
                 IList<Matrix> bindPose = avatarRender.BindPose;
                 IList<int> parentBones = avatarRender.ParentBones;
-                int num = (int)Bone;
+                int boneIndex = (int)Bone;
                
                     Result = Matrix.Identity;
-                    while (num != -1)
+                    while (boneIndex != -1)
                     {
-                        Matrix mat = Matrix.Multiply(avatar.SkinBones[num], bindPose[num]);
+                        Matrix mat = Matrix.Multiply(avatar.SkinBones[boneIndex], bindPose[boneIndex]);
                         Result = Matrix.Multiply(Result, mat);
-                        num = parentBones[num];
+                        boneIndex = parentBones[boneIndex];
                     }
                 
 
