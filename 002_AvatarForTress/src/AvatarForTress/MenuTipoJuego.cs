@@ -59,7 +59,7 @@ namespace AvatarForTress
             // Hook up menu event handlers.            
             singlePlayerMenuEntry.Selected += SinglePlayerMenuEntrySelected;
             liveMenuEntry.Selected += LiveMenuEntrySelected;
-            systemLinkMenuEntry.Selected += SystemLinkMenuEntrySelected2;
+            systemLinkMenuEntry.Selected += SystemLinkMenuEntrySelected;
             // The exit entry uses the inherited OnCancel helper, so choosing it behaves exactly
             // like pressing cancel.
             exitMenuEntry.Selected += OnCancel;
@@ -120,7 +120,7 @@ namespace AvatarForTress
         /// <summary>
         /// Event handler for when the System Link menu entry is selected.
         /// </summary>
-        void SystemLinkMenuEntrySelected2(object sender, PlayerIndexEventArgs e)
+        void SystemLinkMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             CreateOrFindSession2(NetworkSessionType.SystemLink, e.PlayerIndex);
         }
@@ -230,7 +230,7 @@ namespace AvatarForTress
                                 // completion to CreateSessionOperationCompleted.
                                 IAsyncResult result = NetworkSession.BeginCreate(NetworkSessionType.PlayerMatch,
                                     gamers,
-                                    12, 0, // Private slots
+                                    NetworkSessionComponent.MaxGamers, 0, // Private slots
                                     null, null, null);
 
                                 NetworkBusyScreen busy = new NetworkBusyScreen(result);
@@ -277,12 +277,12 @@ namespace AvatarForTress
                                 // looks for one with fewer than 12, first from the current index
                                 // onward and then from 0; if none is found, this pass switches to
                                 // create. Example: counts 12, 5, 12 with index 0 select index 1.
-                                if ((int)availableSessions[DataGame.numeroSesionUnido].CurrentGamerCount > 11) //12
+                                if (availableSessions[DataGame.numeroSesionUnido].CurrentGamerCount > 11) //12
                                 {
                                     bool cambiodesesion = false;
                                     for (int i = DataGame.numeroSesionUnido;i<availableSessions.Count;i++)
                                     {
-                                        if ((int)availableSessions[i].CurrentGamerCount < 12)
+                                        if (availableSessions[i].CurrentGamerCount < NetworkSessionComponent.MaxGamers)
                                         {
                                             cambiodesesion = true;
                                             DataGame.numeroSesionUnido = i;
@@ -293,7 +293,7 @@ namespace AvatarForTress
                                     {
                                         for (int i = 0; i < availableSessions.Count; i++)
                                         {
-                                            if ((int)availableSessions[i].CurrentGamerCount < 12)
+                                            if (availableSessions[i].CurrentGamerCount < NetworkSessionComponent.MaxGamers)
                                             {
                                                 cambiodesesion = true;
                                                 DataGame.numeroSesionUnido = i;
@@ -355,7 +355,6 @@ namespace AvatarForTress
                         // NetworkErrorScreen in screen, which is shown after the loop.
                         join = true;
                         matchmakingMax = false;
-                        screen = new NetworkErrorScreen(ex);
                         screen = new NetworkErrorScreen(ex);
                     }
                     // After more than 10 passes, the 12th pass is forced onto the create path,

@@ -13,11 +13,11 @@ namespace DalriNo
         List<TopScoreEntry>[] lists;
         int maxEntries;
 
-        public TopScoreListContainer(int lists, int maxEntries)
+        public TopScoreListContainer(int listCount, int maxEntries)
         {
             this.maxEntries = maxEntries;
-            this.lists = new List<TopScoreEntry>[lists];
-            for (int i = 0; i < lists; i++)
+            this.lists = new List<TopScoreEntry>[listCount];
+            for (int i = 0; i < listCount; i++)
                 this.lists[i] = new List<TopScoreEntry>();
         }
 

@@ -26,8 +26,8 @@ namespace NetworkStateManagement
         /// </summary>
         NetworkSessionType sessionType;
         /// <summary>
-        /// Read and disposed only in JoinSessionOperationCompleted; both find handlers work with
-        /// their own local collections.
+        /// Set by FindSessionsOperationCompletedLive, which disposes it before creating a session;
+        /// JoinSessionOperationCompleted disposes it after a join.
         /// </summary>
         AvailableNetworkSessionCollection availableSessions;
         
@@ -159,7 +159,7 @@ namespace NetworkStateManagement
 
                             // Room for 12 gamers and no private slots; the join branch below
                             // treats 12 gamers as full.
-                            IAsyncResult result = NetworkSession.BeginCreate(sessionType, gamers, 12, 0, null, null, null);
+                            IAsyncResult result = NetworkSession.BeginCreate(sessionType, gamers, NetworkSessionComponent.MaxGamers, 0, null, null, null);
 
                             NetworkBusyScreen busyScreen = new NetworkBusyScreen(result);
 
@@ -214,7 +214,7 @@ namespace NetworkStateManagement
                                 bool encontradoPlazasDisponibles = false;
                                 for (int i = DataGame.numeroSesionUnido; i < availableSessions.Count; i++)
                                 {
-                                    if (availableSessions[i].CurrentGamerCount < 12)
+                                    if (availableSessions[i].CurrentGamerCount < NetworkSessionComponent.MaxGamers)
                                     {
                                         encontradoPlazasDisponibles = true;
                                         DataGame.numeroSesionUnido = i;                                  
@@ -227,7 +227,7 @@ namespace NetworkStateManagement
 
                                     for (int i = 0; i < availableSessions.Count; i++)
                                     {
-                                        if (availableSessions[i].CurrentGamerCount < 12)
+                                        if (availableSessions[i].CurrentGamerCount < NetworkSessionComponent.MaxGamers)
                                         {
                                             encontradoPlazasDisponibles = true;
                                             DataGame.numeroSesionUnido = i;
@@ -373,7 +373,7 @@ namespace NetworkStateManagement
             {
                 IEnumerable<SignedInGamer> gamers = NetworkSessionComponent.ChooseGamers(sessionType, ControllingPlayer.Value);
 
-                IAsyncResult result = NetworkSession.BeginCreate(sessionType, gamers, 12, 0, null, null, null);
+                IAsyncResult result = NetworkSession.BeginCreate(sessionType, gamers, NetworkSessionComponent.MaxGamers, 0, null, null, null);
 
                 NetworkBusyScreen busyScreen = new NetworkBusyScreen(result);
 

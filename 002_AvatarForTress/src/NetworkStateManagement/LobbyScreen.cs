@@ -125,10 +125,10 @@ namespace NetworkStateManagement
             avatarRender = new RRAvatarHelp();
             avatarRender.SetDescriptionAvatar(DataGame.avatarDescripcionJugador);
             caracteristicasArmas = new Weapon[8];
-            caracteristicasArmas[2] = new WeaponRifleB();
-            caracteristicasArmas[3] = new WeaponRifleC();
-            caracteristicasArmas[4] = new WeaponGun();
-            caracteristicasArmas[5] = new WeaponSnipe();
+            caracteristicasArmas[(int)TypeWeapon.RifleB] = new WeaponRifleB();
+            caracteristicasArmas[(int)TypeWeapon.RifleC] = new WeaponRifleC();
+            caracteristicasArmas[(int)TypeWeapon.Gun] = new WeaponGun();
+            caracteristicasArmas[(int)TypeWeapon.Sniper] = new WeaponSnipe();
             logro = new PintaLogro();
             distanciaNextRango = DataGame.acumulaXp * 100 / DataGame.xpNextRango;
             tiempoLista = MaxTimeCount;
@@ -144,7 +144,7 @@ namespace NetworkStateManagement
             {
                 esperaDatos = true;
             }
-            LocalNetworkGamer gamerLocal = (LocalNetworkGamer)networkSession.LocalGamers[0];
+            LocalNetworkGamer gamerLocal = networkSession.LocalGamers[0];
             foreach (NetworkGamer gamer in networkSession.RemoteGamers)
             {
                 PlayerData playerData = gamer.Tag as PlayerData;
@@ -316,8 +316,8 @@ namespace NetworkStateManagement
                         }
                         if (DataGame.xpPartidaActual >= 0 && resta > 0)
                         {
-                            DataGame.xp += (int)MathHelper.Clamp(resta, 0, int.MaxValue);
-                            DataGame.acumulaXp += (int)MathHelper.Clamp(resta, 0, int.MaxValue);
+                            DataGame.xp += MathHelper.Clamp(resta, 0, int.MaxValue);
+                            DataGame.acumulaXp += MathHelper.Clamp(resta, 0, int.MaxValue);
                             distanciaNextRango = DataGame.acumulaXp * 100 / DataGame.xpNextRango;
                             if ((DataGame.rangoPlayer < rango.Length || DataGame.prestigioPlayer < prestigio.Length - 1 || DataGame.rangoNext < rango.Length || DataGame.prestigioNextPlayer < prestigio.Length - 1) && DataGame.acumulaXp >= DataGame.xpNextRango && DataGame.xpNextRango != 0)
                             {
@@ -577,15 +577,15 @@ namespace NetworkStateManagement
                                     int redplayercount = 0;
                                     int blueplayercount = 0;
                                     PlayerData miPlayer = null;
-                                    PlayerData redplayer = null;
+                                    PlayerData remotePlayer = null;
                                     foreach (NetworkGamer gamer in networkSession.AllGamers)
                                     {
                                         if (!gamer.IsLocal)
                                         {
-                                            redplayer = gamer.Tag as PlayerData;
-                                            if (redplayer != null)
+                                            remotePlayer = gamer.Tag as PlayerData;
+                                            if (remotePlayer != null)
                                             {
-                                                if (!redplayer.teamPlayer)
+                                                if (!remotePlayer.teamPlayer)
                                                 {
                                                     blueplayercount++;
                                                 }
@@ -640,7 +640,7 @@ namespace NetworkStateManagement
                         ScreenManager.RemoveScreen(this);
                     }
                 }
-                procesaLosPaquetes2();
+                procesaLosPaquetes();
 
                 if (networkSession == null)
                 {
@@ -649,7 +649,7 @@ namespace NetworkStateManagement
 
                 if (networkSession.SessionState == NetworkSessionState.Playing)
                 {
-                    if (((NetworkGamer)((LocalNetworkGamer)networkSession.LocalGamers[0])).IsReady || (!esperaDatos && estadoLooby == StateLooby.Listo))
+                    if (networkSession.LocalGamers[0].IsReady || (!esperaDatos && estadoLooby == StateLooby.Listo))
                     {
                         if (DataGame.musicaMenus != null && DataGame.musicaMenus.IsPlaying)
                         {
@@ -659,7 +659,7 @@ namespace NetworkStateManagement
                         GC.Collect();
                         if (DataGame.typeMacthPlaying == TypeMacth.Team_Deathmatch)
                         {
-                            LocalNetworkGamer gamerLocal = (LocalNetworkGamer)networkSession.LocalGamers[0];
+                            LocalNetworkGamer gamerLocal = networkSession.LocalGamers[0];
                             foreach (NetworkGamer gamer in networkSession.RemoteGamers)
                             {
                                 PlayerData playerData = gamer.Tag as PlayerData;
@@ -745,12 +745,12 @@ namespace NetworkStateManagement
                         tiempoActualiza = posicionNetwork * 20; //ya que en cada interaccion se manda paquete al cual hay que descontar la propia maquina
                         playerData._typeWeapon = DataGame.typeWeaponPlayerLocalSecundaria;
                         packetWriter.Write((byte)PacketTypes.actualizaPlayer);
-                        packetWriter.Write((byte)playerData.idLive);
+                        packetWriter.Write(playerData.idLive);
                         packetWriter.Write(playerData.teamPlayer);
                         packetWriter.Write((byte)DataGame.typeWeaponPlayerLocalSecundaria);
                         packetWriter.Write(DataGame.prestigioPlayer);
                         packetWriter.Write(DataGame.rangoPlayer);
-                        ((LocalNetworkGamer)networkSession.LocalGamers[0]).SendData(packetWriter, SendDataOptions.ReliableInOrder);
+                        networkSession.LocalGamers[0].SendData(packetWriter, SendDataOptions.ReliableInOrder);
                         if (networkSession.SessionState == NetworkSessionState.Playing)
                         {
                             estadoLooby = StateLooby.Listo;
@@ -774,10 +774,10 @@ namespace NetworkStateManagement
                             {
                                 playerData._typeWeapon = DataGame.typeWeaponPlayerLocalSecundaria;
                                 packetWriter.Write((byte)PacketTypes.PlayerChangeWeapon);
-                                packetWriter.Write((byte)playerData.idLive);
+                                packetWriter.Write(playerData.idLive);
                                 packetWriter.Write(playerData.teamPlayer);
                                 packetWriter.Write((byte)DataGame.typeWeaponPlayerLocalSecundaria);
-                                ((LocalNetworkGamer)networkSession.LocalGamers[0]).SendData(packetWriter, SendDataOptions.ReliableInOrder);
+                                networkSession.LocalGamers[0].SendData(packetWriter, SendDataOptions.ReliableInOrder);
                             }
                         }
                     }
@@ -792,20 +792,20 @@ namespace NetworkStateManagement
                 }
                 if (menuCambioArmaActivo)
                 {
-                    if (input.IsNewButtonPress(Buttons.DPadLeft, playerIndex, out pressedIndex) && rotaArma > 2)
+                    if (input.IsNewButtonPress(Buttons.DPadLeft, playerIndex, out pressedIndex) && rotaArma > (int)TypeWeapon.RifleB)
                     {
                         rotaArma--;
-                        if (rotaArma < 2)
+                        if (rotaArma < (int)TypeWeapon.RifleB)
                         {
-                            rotaArma = 2;
+                            rotaArma = (int)TypeWeapon.RifleB;
                         }
                     }
-                    if (input.IsNewButtonPress(Buttons.DPadRight, playerIndex, out pressedIndex) && rotaArma < 5)
+                    if (input.IsNewButtonPress(Buttons.DPadRight, playerIndex, out pressedIndex) && rotaArma < (int)TypeWeapon.Sniper)
                     {
                         rotaArma++;
-                        if (rotaArma > 5)
+                        if (rotaArma > (int)TypeWeapon.Sniper)
                         {
-                            rotaArma = 5;
+                            rotaArma = (int)TypeWeapon.Sniper;
                         }
                     }
 
@@ -1040,11 +1040,11 @@ namespace NetworkStateManagement
             {
                 switch (rotaArma)
                 {
-                    case 2:
+                    case (int)TypeWeapon.RifleB:
                         spriteBatch.Draw(weaponRifleB, new Vector2(762, 453), new Color(TransitionAlpha, TransitionAlpha, TransitionAlpha, TransitionAlpha));
                         bloqueada = false;
                         break;
-                    case 3:
+                    case (int)TypeWeapon.RifleC:
                         if (DataGame.armasBloqueadas[1] == 1)
                         {
                             spriteBatch.Draw(weaponRifleCLocked, new Vector2(762, 453), new Color(TransitionAlpha, TransitionAlpha, TransitionAlpha, TransitionAlpha));
@@ -1056,7 +1056,7 @@ namespace NetworkStateManagement
                             bloqueada = false;
                         }
                         break;
-                    case 4:
+                    case (int)TypeWeapon.Gun:
                         if (DataGame.armasBloqueadas[2] == 1)
                         {
                             spriteBatch.Draw(weaponGunLocked, new Vector2(762, 453), new Color(TransitionAlpha, TransitionAlpha, TransitionAlpha, TransitionAlpha));
@@ -1068,7 +1068,7 @@ namespace NetworkStateManagement
                             bloqueada = false;
                         }
                         break;
-                    case 5:
+                    case (int)TypeWeapon.Sniper:
                         if (DataGame.armasBloqueadas[3] == 1)
                         {
                             spriteBatch.Draw(WeaponSniperLocked, new Vector2(762, 453), new Color(TransitionAlpha, TransitionAlpha, TransitionAlpha, TransitionAlpha));
@@ -1162,12 +1162,12 @@ namespace NetworkStateManagement
 
         public void pintaEstadoLooby(SpriteBatch spriteBatch, SpriteFont font, GameTime gameTime)
         {
-            int cuentaMiliSeg = (int)gameTime.TotalGameTime.TotalSeconds % 5;
+            int cuentaSegundos = (int)gameTime.TotalGameTime.TotalSeconds % 5;
             switch (estadoLooby)
             {
                 case StateLooby.EsperandoMasJugadores:
                     spriteBatch.DrawString(font, "Waiting for one more player", new Vector2(72, 30), Color.White * TransitionAlpha, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0);
-                    for (int i=0; i<cuentaMiliSeg; i++)
+                    for (int i=0; i<cuentaSegundos; i++)
                     {
                         spriteBatch.DrawString(font, ".", new Vector2(324 + (i * 16), 30), Color.White * TransitionAlpha, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0);
                     }
@@ -1182,7 +1182,7 @@ namespace NetworkStateManagement
             if (esperaDatos && estadoLooby == StateLooby.Listo)
             {
                 spriteBatch.DrawString(font, "waiting for connection", new Vector2(72, 30), Color.White * TransitionAlpha, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0);
-                for (int i = 0; i < cuentaMiliSeg; i++)
+                for (int i = 0; i < cuentaSegundos; i++)
                 {
                     spriteBatch.DrawString(font, ".", new Vector2(324 + (i * 16), 30), Color.White * TransitionAlpha, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0);
                 }
@@ -1192,7 +1192,7 @@ namespace NetworkStateManagement
         /// <summary>
         /// Lee los paquetes recibidos de los demas jugadores en la sala
         /// </summary>
-        public void procesaLosPaquetes2()
+        public void procesaLosPaquetes()
         {
             if (networkSession != null && networkSession.LocalGamers.Count > 0)
             {
@@ -1283,9 +1283,9 @@ namespace NetworkStateManagement
                                     PlayerData playerData = gamer.Tag as PlayerData;
                                     if (playerData != null && playerData.idLive == idLive)
                                     {
-                                        if (gamer.IsLocal && networkSession.SessionState == NetworkSessionState.Lobby && !((NetworkGamer)networkSession.LocalGamers[0]).IsReady)
+                                        if (gamer.IsLocal && networkSession.SessionState == NetworkSessionState.Lobby && !networkSession.LocalGamers[0].IsReady)
                                         {
-                                            ((NetworkGamer)networkSession.LocalGamers[0]).IsReady = true;
+                                            networkSession.LocalGamers[0].IsReady = true;
                                         }
                                         playerData.teamPlayer = packetReader.ReadBoolean();
                                         playerData._typeWeapon = (TypeWeapon)packetReader.ReadByte();

@@ -125,7 +125,7 @@ namespace NetworkStateManagement
             // Looks up the gamer signed in on DataGame.playerIndex. If no one is signed in there,
             // the entry is null and the game is sent back to PressStart through the loading
             // screen.
-            SignedInGamer gamer = (SignedInGamer)Gamer.SignedInGamers[DataGame.playerIndex];
+            SignedInGamer gamer = Gamer.SignedInGamers[DataGame.playerIndex];
 
             if (gamer == null)
             {
@@ -245,11 +245,6 @@ namespace NetworkStateManagement
         /// </summary>
         protected virtual void UpdateMenuEntryLocations()
         {
-            // Make the menu slide into place during transitions, using a
-            // power curve to make things look more interesting (this makes
-            // the movement slow down as it nears the end).
-            float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
-
             // start at Y = 240 so the title is displayed clearly.
             Vector2 position = new Vector2(0f, 240);
             // update each menu entry's location in turn
@@ -319,9 +314,6 @@ namespace NetworkStateManagement
             SpriteFont font = ScreenManager.Font;
 
             spriteBatch.Begin();
-
-            // make the menu slide into place during transitions
-            float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
 
             // The title is centred horizontally at Y = 175 by using half its measured size as the
             // draw origin.

@@ -95,7 +95,7 @@ namespace NetworkStateManagement
         {
             PlayerIndex playerIndex;
 
-            // We could check inputState.menuSelect, but for the message box
+            // We could check input.IsMenuSelect, but for the message box
             // I back the more general PlayerIndexEventArgs data type.
             if (input.IsMenuSelect(ControllingPlayer, out playerIndex))
             {

@@ -296,20 +296,20 @@ namespace NetworkStateManagement
 				messageDisplay.ShowMessage(AvatarForTress.Resources.MessageGamerLeft, e.Gamer.Gamertag);
 			}
 
-			// This is an alias, not a copy: removing through maIndexLastMatch edits
+			// This is an alias, not a copy: removing through ultimaPartida edits
 			// DataGame.listaUltimaPartida itself.
-			Dictionary<string, JugadorPuntosPartida> maIndexLastMatch = DataGame.listaUltimaPartida;
-			if (maIndexLastMatch.Count > 0)
+			Dictionary<string, JugadorPuntosPartida> ultimaPartida = DataGame.listaUltimaPartida;
+			if (ultimaPartida.Count > 0)
 			{
-				if (maIndexLastMatch.ContainsKey(e.Gamer.Gamertag))
+				if (ultimaPartida.ContainsKey(e.Gamer.Gamertag))
 				{
-					maIndexLastMatch.Remove(e.Gamer.Gamertag); // removemos sus valores
+					ultimaPartida.Remove(e.Gamer.Gamertag); // removemos sus valores
 				}
 			}
 			// verifica que exista registro del que se fue de la sesion de juego
 			if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
 			{
-				// In vsPlayer matches all scores sit in one table. Any other match type is treated
+				// In Deathmatch matches all scores sit in one table. Any other match type is treated
 				// as teams, and the leaver is removed from blue if found there, otherwise from
 				// red.
 				if (DataGame.mScoresGame.containsEntryForGamertag(0, e.Gamer.Gamertag))

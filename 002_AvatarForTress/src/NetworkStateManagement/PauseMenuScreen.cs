@@ -39,7 +39,7 @@ public PauseMenuScreen(NetworkSession  networkSession)
             DataGame.gameInPaused = true;
             DataGame.inMenuPause = true;
             // Create our menu entries.
-            MenuEntry corontineGameMenuEntry = new MenuEntry(AvatarForTress.Resources.ResumeGame);
+            MenuEntry resumeGameMenuEntry = new MenuEntry(AvatarForTress.Resources.ResumeGame);
 
 
             MenuEntry optionsMenuEntry = new MenuEntry("Options");
@@ -47,13 +47,13 @@ public PauseMenuScreen(NetworkSession  networkSession)
             MenuEntry quitGameMenuEntry = new MenuEntry(AvatarForTress.Resources.QuitGame);
 
             // Hook up menu event handlers.
-            corontineGameMenuEntry.Selected += this.OnCancel;
+            resumeGameMenuEntry.Selected += this.OnCancel;
             
             optionsMenuEntry.Selected += optionsMenuEntrySelected;
             quitGameMenuEntry.Selected += QuitGameMenuEntrySelected;
 
             // Add entries to the menu.
-            MenuEntries.Add(corontineGameMenuEntry);
+            MenuEntries.Add(resumeGameMenuEntry);
             // Entries appear in the order they are added: resume, options, quit.
             MenuEntries.Add(optionsMenuEntry);
             MenuEntries.Add(quitGameMenuEntry);
