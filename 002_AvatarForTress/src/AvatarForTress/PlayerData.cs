@@ -135,7 +135,7 @@ namespace AvatarForTress
 
             int weaponPlayer = (int)DataGame.typeWeaponPlayerLocalSecundaria;
             
-            packetWriter.Write((int)weaponPlayer);
+            packetWriter.Write(weaponPlayer);
 
             #region arma primaria
             if (jugador != null)
@@ -172,7 +172,7 @@ namespace AvatarForTress
 
             packetWriter.Write((byte)muertesPartida);
             packetWriter.Write((byte)abatidosPartida);
-            packetWriter.Write((int)puntosPartida);
+            packetWriter.Write(puntosPartida);
 
 
             if (DataGame.mScores.getFullListSize(0) > 0)
@@ -218,7 +218,7 @@ namespace AvatarForTress
                 throw new ArgumentNullException("packetWriter");
             }
 
-            packetWriter.Write((byte)2); 
+            packetWriter.Write((byte)PacketTypes.PlayerPos);
             packetWriter.Write((float)gameTime.TotalGameTime.TotalSeconds);
             packetWriter.Write(this.jugador.GetCharacterPosition.ToXna());
             packetWriter.Write(new Vector2(jugador.GetCharacterAlgleYaw, jugador.GetCharacterAlglePitch));
@@ -236,7 +236,7 @@ namespace AvatarForTress
                 throw new ArgumentNullException("packetWriter");
             }
 
-            packetWriter.Write((byte)3); 
+            packetWriter.Write((byte)PacketTypes.PlayerDamage);
             
             if (this.jugador.energiaVidaJugador < 0)
             {
@@ -245,9 +245,9 @@ namespace AvatarForTress
 
             #region comunicaciones compresion
             packetWriter.Write((byte)this.jugador.energiaVidaJugador);
-            packetWriter.Write((byte)this.jugador.idLive);
+            packetWriter.Write(this.jugador.idLive);
             packetWriter.Write(shotPosition);
-            packetWriter.Write((byte)atacante);
+            packetWriter.Write(atacante);
             #endregion
 
         }
@@ -264,19 +264,19 @@ namespace AvatarForTress
 
             switch (weapon)
             {
-                case 1:
+                case (int)TypeWeapon.Pistola:
                     this._typeWeapon = TypeWeapon.Pistola;
                     break;
-                case 2:
+                case (int)TypeWeapon.RifleB:
                     this._typeWeapon = TypeWeapon.RifleB;
                     break;
-                case 3:
+                case (int)TypeWeapon.RifleC:
                     this._typeWeapon = TypeWeapon.RifleC;
                     break;
-                case 4:
+                case (int)TypeWeapon.Gun:
                     this._typeWeapon = TypeWeapon.Gun;
                     break;
-                case 5:
+                case (int)TypeWeapon.Sniper:
                     this._typeWeapon = TypeWeapon.Sniper;
                     break;
                 default:
@@ -290,8 +290,8 @@ namespace AvatarForTress
             this.idLive = packetReader.ReadByte();
 
             //construye el avatar en el otro jugador
-            byte data = packetReader.ReadByte();
-            if (data == 1)
+            byte tieneAvatar = packetReader.ReadByte();
+            if (tieneAvatar == 1)
             {
                 int lenght = packetReader.ReadInt32();
 

@@ -253,7 +253,7 @@ namespace AvatarForTress
 
             // This marker precedes the input data. The PacketReader constructor does not read it,
             // so the receiver consumes it before constructing from the packet.
-            packetWriter.Write((Byte)0x01);
+            packetWriter.Write((Byte)PacketTypes.PlayerInput);
 
             // The sticks are sent at half precision, so the remote side receives slightly rounded
             // values rather than the exact local floats.
