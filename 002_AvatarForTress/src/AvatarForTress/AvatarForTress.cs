@@ -246,14 +246,14 @@ namespace AvatarForTress
                 DataGame.volumenMusica = reader.ReadInt32();
                 DataGame.movimientoInvertido = reader.ReadBoolean();
                 DataGame.sensivilidadMando = reader.ReadSingle();
-                int ListaJugdarores = reader.ReadInt32();
-                if (ListaJugdarores > 0)
+                int numeroJugadores = reader.ReadInt32();
+                if (numeroJugadores > 0)
                 {
                     // datosJugadores is a struct declared without new, so every field must be
                     // assigned before Add; Add stores a copy, which lets the same local be reused
                     // on each pass.
                     datosJugadores dt;
-                    for (int ind = 0; ind < ListaJugdarores; ind++)
+                    for (int ind = 0; ind < numeroJugadores; ind++)
                     {
                         dt.nombreJugador=reader.ReadString();
                         dt.puntuacion=reader.ReadInt32();

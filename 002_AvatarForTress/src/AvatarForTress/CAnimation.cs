@@ -115,14 +115,14 @@ namespace AvatarFortress
         {
             get { return timeFrameCintura; }
             set { timeFrameCintura = value; 
-                timeSpanCintura = new TimeSpan(0, 0, 0, 0, (int)value); 
+                timeSpanCintura = new TimeSpan(0, 0, 0, 0, value); 
             }
         }
         public int TimeFramePies
         {
             get { return timeFramePies; }
             set { timeFramePies = value;
-                timeSpanPies = new TimeSpan(0, 0, 0, 0, (int)value);
+                timeSpanPies = new TimeSpan(0, 0, 0, 0, value);
             }
         }
         public IAvatarAnimation AnimationCintura{
@@ -176,8 +176,8 @@ namespace AvatarFortress
             this.animationLoopPies = IsLoopP;
             this.timeFrameCintura = timeC;
             this.timeFramePies = timeP;
-            this.timeSpanCintura = new TimeSpan(0, 0, 0, 0, (int)timeFrameCintura);
-            this.timeSpanPies    = new TimeSpan(0, 0, 0, 0, (int)timeFramePies);
+            this.timeSpanCintura = new TimeSpan(0, 0, 0, 0, timeFrameCintura);
+            this.timeSpanPies    = new TimeSpan(0, 0, 0, 0, timeFramePies);
             this.pingPong = false;
             this.realizaMitadAnimacion = false;
             ResetTodasLasAnimaciones();
@@ -202,8 +202,8 @@ namespace AvatarFortress
             this.animationLoopPies = IsLoopP;
             this.timeFrameCintura = timeC;
             this.timeFramePies = timeP;
-            this.timeSpanCintura = new TimeSpan(0, 0, 0, 0, (int)timeFrameCintura);
-            this.timeSpanPies = new TimeSpan(0, 0, 0, 0, (int)timeFramePies);
+            this.timeSpanCintura = new TimeSpan(0, 0, 0, 0, timeFrameCintura);
+            this.timeSpanPies = new TimeSpan(0, 0, 0, 0, timeFramePies);
             this.pingPong = false;
             ResetTodasLasAnimaciones();
         }
@@ -260,22 +260,22 @@ namespace AvatarFortress
         { 
             if (c)
             {
-                this.timeSpanCintura = new TimeSpan(0, 0, 0, 0, (int)timeFrameCintura);
+                this.timeSpanCintura = new TimeSpan(0, 0, 0, 0, timeFrameCintura);
                 animationsState = AnimationStatus.play;
             }
             else
             {
-                this.timeSpanCintura = new TimeSpan(0, 0, 0, 0, (int)-timeFrameCintura);
+                this.timeSpanCintura = new TimeSpan(0, 0, 0, 0, -timeFrameCintura);
                 animationsState = AnimationStatus.play;
             }
             if (p)
             {
-                this.timeSpanPies = new TimeSpan(0, 0, 0, 0, (int)timeFramePies);
+                this.timeSpanPies = new TimeSpan(0, 0, 0, 0, timeFramePies);
                 animationsState = AnimationStatus.play;
             }
             else
             {
-                this.timeSpanPies = new TimeSpan(0, 0, 0, 0, (int)-timeFramePies);
+                this.timeSpanPies = new TimeSpan(0, 0, 0, 0, -timeFramePies);
                 animationsState = AnimationStatus.play;
             }
         }

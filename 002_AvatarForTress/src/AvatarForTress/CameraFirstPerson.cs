@@ -72,7 +72,7 @@ namespace AvatarForTress
 
         #region Constructor
         /// <summary>
-        /// Initializes a new instance of the CameraFisrtPerson class.
+        /// Initializes a new instance of the CameraFirstPerson class.
         /// </summary>
         public CameraFirstPerson(GraphicsDevice _device, float _viewDistance,
                Matrix33F _orientationPlayer,Vector3F _positionPlayer, float _eyeHeight)
@@ -346,7 +346,6 @@ namespace AvatarForTress
         public override void Update(float ElapsedGameTime, Vector3F posicion, Matrix33F orien, Microsoft.Xna.Framework.Matrix matrix)
         {
 
-            Vector3F actualPos = new Vector3F(posicion.X, posicion.Y + eyeHeight,posicion.Z);
             Microsoft.Xna.Framework.Matrix viewMatrix =
             Microsoft.Xna.Framework.Matrix.CreateWorld(
             Microsoft.Xna.Framework.Vector3.Transform(
@@ -358,10 +357,7 @@ namespace AvatarForTress
             Microsoft.Xna.Framework.Vector3.TransformNormal(
             Microsoft.Xna.Framework.Vector3.UnitY, matrix));
 
-            Pose pose = Pose.FromMatrix(viewMatrix);
-
-
-            this.Pose = pose;
+            this.Pose = Pose.FromMatrix(viewMatrix);
         }
         #endregion
 

@@ -109,8 +109,7 @@ namespace AvatarForTress
 
             // Set before base.Update so the base update sees this frame's position and
             // orientation.
-            Pose pose = new Pose(_position, _orientation);
-            Pose = pose;
+            Pose = new Pose(_position, _orientation);
 
             base.Update(ElapsedGameTime, gameTime);
         }

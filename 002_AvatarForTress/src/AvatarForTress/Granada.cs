@@ -105,8 +105,8 @@ namespace AvatarForTress
 
             // The collision model carries its Shape in Tag; the cast fails if Tag holds any other
             // type.
-            Model tmpShape = content.Load<Model>(fileCollision);
-            this._granadaShape = (Shape)tmpShape.Tag;
+            Model modelColision = content.Load<Model>(fileCollision);
+            this._granadaShape = (Shape)modelColision.Tag;
 
 
             UniformMaterial material = new UniformMaterial();

@@ -681,32 +681,29 @@ namespace AvatarForTress
 		    // units.
 		    Matrix matrizOffSet = Matrix.CreateTranslation(new Vector3(-0.125f, -0.1f, 0.06f));
             Matrix rotarY = Matrix.CreateRotationY(MathHelper.ToRadians(180));
-            Matrix MatrizFinalArma;
             if (TypePlayerInGame == TypePlayer.Local)
             {
                 // XNA matrices compose left to right: scale first, then the view-space offset,
                 // then a 180° turn about Y so the model faces along the camera's forward axis, and
                 // only then CameraPose moves it into world space.
-                MatrizFinalArma = retroceso * matrizOffSet * rotarY;
-                WeaponPlayerWordMatrixUse = MatrizFinalArma * CameraPose;
+                WeaponPlayerWordMatrixUse = retroceso * matrizOffSet * rotarY * CameraPose;
             }
             else
             {
                 // Remote players get only scale and a translation to the capsule position, with no
                 // rotation, so their muzzle flash follows position but not aim.
-                Matrix MatrizCamara = retroceso * Matrix.CreateTranslation(GetCharacter.CharacterController.Position.ToXna());
-                WeaponPlayerWordMatrixUse = MatrizCamara;
+                WeaponPlayerWordMatrixUse = retroceso * Matrix.CreateTranslation(GetCharacter.CharacterController.Position.ToXna());
             }
 
             Matrix matrizTraslacionDeParticulas = Matrix.CreateTranslation(GetPosicionFogonado);
             // The muzzle offset GetPosicionFogonado is applied in weapon space before the weapon
             // world matrix, so the flash stays at the barrel tip when the weapon turns.
-            Pose QuaternionArmaJugador = Pose.FromMatrix(matrizTraslacionDeParticulas * WeaponPlayerWordMatrixUse);
+            Pose poseFogonazo = Pose.FromMatrix(matrizTraslacionDeParticulas * WeaponPlayerWordMatrixUse);
 
-            _particleSystem.Pose = QuaternionArmaJugador;
-            _particleSystemLarga.Pose = QuaternionArmaJugador;
-            _particleSystemRemoto.Pose = QuaternionArmaJugador;
-            _particleSystemLargaRemoto.Pose = QuaternionArmaJugador;
+            _particleSystem.Pose = poseFogonazo;
+            _particleSystemLarga.Pose = poseFogonazo;
+            _particleSystemRemoto.Pose = poseFogonazo;
+            _particleSystemLargaRemoto.Pose = poseFogonazo;
 
             // Grenades are updated only while active. The tactical grenade's explosion flag is
             // cleared right away, so it is consumed within the same frame.

@@ -70,7 +70,7 @@ namespace AvatarForTress
             // 45 degree field of view with near plane 1 and far plane 1000; the aspect ratio
             // follows the current viewport.
             Matrix projetion = Matrix.CreatePerspectiveFieldOfView(
-       MathHelper.ToRadians(45), (float)aspectRation, 1f, 1000f);
+       MathHelper.ToRadians(45), aspectRation, 1f, 1000f);
             // The camera always looks at (0, 1, 0), about chest height, whatever position is
             // passed in.
             View = Matrix.CreateLookAt(camera,

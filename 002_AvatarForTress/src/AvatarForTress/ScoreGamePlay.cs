@@ -118,13 +118,13 @@ namespace AvatarForTress
                                 {
                                     DataGame.xpPartidaActual = 0;
                                 }
-                                DataGame.acumulaXp += (int)MathHelper.Clamp(DataGame.xpPartidaActual, 0, int.MaxValue);
-                                DataGame.xp += (int)MathHelper.Clamp(DataGame.xpPartidaActual, 0, int.MaxValue);
+                                DataGame.acumulaXp += MathHelper.Clamp(DataGame.xpPartidaActual, 0, int.MaxValue);
+                                DataGame.xp += MathHelper.Clamp(DataGame.xpPartidaActual, 0, int.MaxValue);
 
                                 // Saved before the per-match counters are reset below. The table
                                 // entries built later read these copies, not p.
                                 DataGame.puntosPartidaActual = p.GetSetPuntosPartida; //almacenamos los puntos de la partida actual para mostrarlo en el ScoreBoard
-                                DataGame.puntoJugadorTotales += (int)MathHelper.Clamp(p.GetSetPuntosPartida, 0, int.MaxValue);
+                                DataGame.puntoJugadorTotales += MathHelper.Clamp(p.GetSetPuntosPartida, 0, int.MaxValue);
                                 
                                 DataGame.AbatidosDelJugador = p.GetSetAbatidosPartida;
                                 DataGame.muertesDelJugador = p.GetSetMuertesPartida;
@@ -529,7 +529,7 @@ namespace AvatarForTress
 
                 if (DataGame.typeMacthPlaying == TypeMacth.FreeForAll)
                 {
-                    ScreenManager.SpriteBatch.Draw(tabla, new Vector2(190, 110), Color.White);
+                    ScreenManager.SpriteBatch.Draw(tabla, new Vector2(x, y), Color.White);
 
                     // Rows start at y 156 and are 38 pixels apart. The row position advances only
                     // for entries that are not null.
@@ -586,7 +586,7 @@ namespace AvatarForTress
                 }
                 else
                 {
-                    ScreenManager.SpriteBatch.Draw(tablaPorEquipos, new Vector2(190, 110), Color.White);
+                    ScreenManager.SpriteBatch.Draw(tablaPorEquipos, new Vector2(x, y), Color.White);
 
                     // Blue rows start at 156 and red rows at 384, which leaves 228 pixels, or 6
                     // rows of 38, for the blue team before the two would overlap.

@@ -79,7 +79,7 @@ namespace AvatarForTress
             // Starts with every magazine available, 60 of them.
             cargadoresRestantes = maximosCargadores;
             // The magazine in use starts full, matching maximaMunicion at 25.
-            municionCargadorUso = 25;
+            municionCargadorUso = maximaMunicion;
             posicionFogonazo = new Vector3(0, 5f, 34.8f);
             // XNA multiplies row vectors from left to right. So the model is first scaled by 0.01,
             // then turned -90 degrees about Z, then -90 degrees about Y, and finally moved by
