@@ -91,7 +91,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         AtMenu,
         Multiplayer,
         SinglePlayer,
-        UsingLeaderboards,
     }
 
     public class GamerPrivileges

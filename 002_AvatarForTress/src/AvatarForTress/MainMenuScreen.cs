@@ -225,7 +225,7 @@ namespace AvatarForTress
 				// it here keeps this block from running again.
 				if (DataGame.signedJugador != null && !DataGame.signedJugador.IsGuest && DataGame.NombreGamertagJugador == "")
 				{
-					DataGame.signedJugador.Presence.PresenceMode = GamerPresenceMode.UsingLeaderboards;
+					DataGame.signedJugador.Presence.PresenceMode = GamerPresenceMode.AtMenu;
 					DataGame.NombreGamertagJugador = DataGame.signedJugador.Gamertag;
 					
 				}
