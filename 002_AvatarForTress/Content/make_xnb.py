@@ -9,10 +9,10 @@ Usage: make_xnb.py OUTPUT_CONTENT_FOLDER
 import math, os, shutil, struct, sys
 
 def string(s):
-    data, n, out = s.encode('utf-8'), len(s.encode('utf-8')), b''
+    data, n, prefix = s.encode('utf-8'), len(s.encode('utf-8')), b''
     while n >= 0x80:
-        out += bytes([(n & 0x7f) | 0x80]); n >>= 7
-    return out + bytes([n]) + data
+        prefix += bytes([(n & 0x7f) | 0x80]); n >>= 7
+    return prefix + bytes([n]) + data
 
 def xnb(path, reader, payload):
     # Header, one type reader, no shared resources, then the object (reader index 1).
