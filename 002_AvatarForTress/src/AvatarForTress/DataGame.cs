@@ -210,7 +210,7 @@ namespace AvatarForTress
         /// <summary>
         /// Color para la linea del target
         /// </summary>
-        public static Color color = Color.White;
+        public static Color colorMiraObjetivo = Color.White;
         /// <summary>
         /// Comprueba si el player local esta apuntando
         /// </summary>

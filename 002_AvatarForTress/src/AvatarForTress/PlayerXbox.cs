@@ -328,274 +328,274 @@ namespace AvatarForTress{
         {
            ///Animacion Muerto
            CustomAvatarAnimationData data = content.Load<CustomAvatarAnimationData>("Animations/Faint");
-            IAvatarAnimation  _animation = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation  _animationMuerto = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des = new RRDescriptionAnimation()
+            RRDescriptionAnimation desMuerto = new RRDescriptionAnimation()
             {
-                animation = _animation,
+                animation = _animationMuerto,
                 influence = InfluenceAnimation.All,
                 Loop = false
             };
-            avatar.animation_Add(20, des);
+            avatar.animation_Add((int)animaciones.Muerto, desMuerto);
 
             ///Animacion Parado
             data = content.Load<CustomAvatarAnimationData>("Animations/Parado");
-            IAvatarAnimation _animation44 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationParado = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des01 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desParado = new RRDescriptionAnimation()
             {
-                animation = _animation44,
+                animation = _animationParado,
                 influence = InfluenceAnimation.Lower,
                 Loop = true
             };
-            avatar.animation_Add(1, des01);
+            avatar.animation_Add((int)animaciones.Parado, desParado);
 
             ///Animacion Andar
             data = content.Load<CustomAvatarAnimationData>("Animations/Correr");
-            IAvatarAnimation _animation01 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationAndar = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des02 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desAndar = new RRDescriptionAnimation()
             {
-                animation = _animation01,
+                animation = _animationAndar,
                 influence = InfluenceAnimation.Lower,
                 Loop = true
             };
-            avatar.animation_Add(2, des02);
+            avatar.animation_Add((int)animaciones.Andar, desAndar);
 
             ///Animacion Parado pistola
             data = content.Load<CustomAvatarAnimationData>("Animations/Parado");
-            IAvatarAnimation _animation07 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationParadoPistola = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des05 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desParadoPistola = new RRDescriptionAnimation()
             {
-                animation = _animation07,
+                animation = _animationParadoPistola,
                 influence = InfluenceAnimation.Top,
                 Loop = true
             };
-            avatar.animation_Add(5, des05);
+            avatar.animation_Add((int)animaciones.paradoPistola, desParadoPistola);
 
             ///Animacion Andar pistola
             data = content.Load<CustomAvatarAnimationData>("Animations/pistolaCaderaAndar");
-            IAvatarAnimation _animation02 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationAndarPistola = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des03 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desAndarPistola = new RRDescriptionAnimation()
             {
-                animation = _animation02,
+                animation = _animationAndarPistola,
                 influence = InfluenceAnimation.Top,
                 Loop = true
             };
-            avatar.animation_Add(6, des03);
+            avatar.animation_Add((int)animaciones.andarPistola, desAndarPistola);
 
             ///Animacion Apuntar pistola
             data = content.Load<CustomAvatarAnimationData>("Animations/pistolaCaderaAniApuntar");
-            IAvatarAnimation _animation03 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationApuntarPistola = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des07 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desApuntarPistola = new RRDescriptionAnimation()
             {
-                animation = _animation03,
+                animation = _animationApuntarPistola,
                 influence = InfluenceAnimation.Top,
                 Loop = false
             };
-            avatar.animation_Add(7, des07);
+            avatar.animation_Add((int)animaciones.ApuntarPistola, desApuntarPistola);
 
             ///Animacion DesApuntar pistola
             data = content.Load<CustomAvatarAnimationData>("Animations/pistolaCaderaAniApuntar");
-            IAvatarAnimation _animation04 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationDesapuntarPistola = new CustomAvatarAnimationPlayer(
                  data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des08 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desDesapuntarPistola = new RRDescriptionAnimation()
             {
-                animation = _animation04,
+                animation = _animationDesapuntarPistola,
                 influence = InfluenceAnimation.Top,
                 Loop = false
             };
-            avatar.animation_Add(8, des08);
+            avatar.animation_Add((int)animaciones.DesapuntarPistola, desDesapuntarPistola);
 
             ///Animacion Disparar usado para pistola
             data = content.Load<CustomAvatarAnimationData>("Animations/pistolaApuntarDisparo");
-            IAvatarAnimation _animation05 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationDispararPistola = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des09 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desDispararPistola = new RRDescriptionAnimation()
             {
-                animation = _animation05,
+                animation = _animationDispararPistola,
                 influence = InfluenceAnimation.Top,
                 Loop = false
             };
-            avatar.animation_Add(9, des09);
+            avatar.animation_Add((int)animaciones.DispararPistola, desDispararPistola);
 
             ///Animacion Disparar cintura usado para la pistola
             data = content.Load<CustomAvatarAnimationData>("Animations/pistolaCaderaDisparo");
-            IAvatarAnimation _animation08 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationDispararCinturaPistola = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des10 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desDispararCinturaPistola = new RRDescriptionAnimation()
             {
-                animation = _animation08,
+                animation = _animationDispararCinturaPistola,
                 influence = InfluenceAnimation.Top,
                 Loop = false
             };
-            avatar.animation_Add(10, des10);
+            avatar.animation_Add((int)animaciones.DispararCinturaPistola, desDispararCinturaPistola);
             
             //Animacion recarga pistola
             data = content.Load<CustomAvatarAnimationData>("Animations/PistolaRecarga");
-            IAvatarAnimation _animation22 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationRecargaPistola = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des18 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desRecargaPistola = new RRDescriptionAnimation()
             {
-                animation = _animation22,
+                animation = _animationRecargaPistola,
                 influence = InfluenceAnimation.Top,
                 Loop=false
             };
-            avatar.animation_Add(17, des18);
+            avatar.animation_Add((int)animaciones.RecargaPistola, desRecargaPistola);
 
             ///Animacion Parado rifle
             data = content.Load<CustomAvatarAnimationData>("Animations/Parado");
-            IAvatarAnimation _animation45 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationParadoRifle = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des100 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desParadoRifle = new RRDescriptionAnimation()
             {
-                animation = _animation45,
+                animation = _animationParadoRifle,
                 influence = InfluenceAnimation.Top,
                 Loop = true
             };
-            avatar.animation_Add(11, des100);
+            avatar.animation_Add((int)animaciones.paradoRifle, desParadoRifle);
 
             ///Animacion Andar rifle
             data = content.Load<CustomAvatarAnimationData>("Animations/riflecaderaandar");
-            IAvatarAnimation _animation006 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationAndarRifle = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des107 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desAndarRifle = new RRDescriptionAnimation()
             {
-                animation = _animation006,
+                animation = _animationAndarRifle,
                 influence=InfluenceAnimation.Top,
                 Loop=true
             };
-            avatar.animation_Add(12, des107);
+            avatar.animation_Add((int)animaciones.AndarRifle, desAndarRifle);
 
             ///Animacion Apuntar rifle
             data = content.Load<CustomAvatarAnimationData>("Animations/RifleCaderaAniApuntar");
-            IAvatarAnimation _animation09 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationApuntarRifle = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des113 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desApuntarRifle = new RRDescriptionAnimation()
             {
-                animation = _animation09,
+                animation = _animationApuntarRifle,
                 influence=InfluenceAnimation.Top,
                 Loop=false
             };
-            avatar.animation_Add(13, des113);
+            avatar.animation_Add((int)animaciones.ApuntarRifle, desApuntarRifle);
           
 
             ///Animacion DesApuntar rifle
             data = content.Load<CustomAvatarAnimationData>("Animations/RifleCaderaAniApuntar");
-            IAvatarAnimation _animation010 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationDesapuntarRifle = new CustomAvatarAnimationPlayer(
                  data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des014 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desDesapuntarRifle = new RRDescriptionAnimation()
             {
-                animation = _animation010,
+                animation = _animationDesapuntarRifle,
                 influence=InfluenceAnimation.Top,
                 Loop=false
             };
-            avatar.animation_Add(14, des014);
+            avatar.animation_Add((int)animaciones.DesapuntarRifle, desDesapuntarRifle);
 
             ///Animacion Disparar apuntando
             data = content.Load<CustomAvatarAnimationData>("Animations/rifleApuntardisparo");
-            IAvatarAnimation _animation011 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationDispararRifle = new CustomAvatarAnimationPlayer(
             data.Name,
             data.Length,
             data.Keyframes,
             data.ExpressionKeyframes);
-            RRDescriptionAnimation des015 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desDispararRifle = new RRDescriptionAnimation()
             {
-                animation = _animation011,
+                animation = _animationDispararRifle,
                 influence = InfluenceAnimation.Top,
                 Loop = false
             };
-            avatar.animation_Add(15, des015);
+            avatar.animation_Add((int)animaciones.DispararRifle, desDispararRifle);
 
             ///Animacion Disparar cadera usado para el rifle
             data = content.Load<CustomAvatarAnimationData>("Animations/RifleCaderaDisparo");
-            IAvatarAnimation _animation012 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationDispararCaderaRifle = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des016 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desDispararCaderaRifle = new RRDescriptionAnimation()
             {
-                animation = _animation012,
+                animation = _animationDispararCaderaRifle,
                 influence = InfluenceAnimation.Top,
                 Loop = false
             };
-            avatar.animation_Add(16, des016);
+            avatar.animation_Add((int)animaciones.DispararCaderaRifle, desDispararCaderaRifle);
 
             //Animacion recarga rifle
             data = content.Load<CustomAvatarAnimationData>("Animations/riflerecarga");
-            IAvatarAnimation _animation23 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationRecargaRifle = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des19 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desRecargaRifle = new RRDescriptionAnimation()
             {
-                animation = _animation23,
+                animation = _animationRecargaRifle,
                 influence = InfluenceAnimation.Top,
                 Loop=false
             };
-            avatar.animation_Add(18, des19);
+            avatar.animation_Add((int)animaciones.RecargaRifle, desRecargaRifle);
 
             //Animacion cambio de arma
             data = content.Load<CustomAvatarAnimationData>("Animations/CambioArma");
-            IAvatarAnimation _animation13 = new CustomAvatarAnimationPlayer(
+            IAvatarAnimation _animationCambioDeArma = new CustomAvatarAnimationPlayer(
                 data.Name,
                 data.Length,
                 data.Keyframes,
                 data.ExpressionKeyframes);
-            RRDescriptionAnimation des20 = new RRDescriptionAnimation()
+            RRDescriptionAnimation desCambioDeArma = new RRDescriptionAnimation()
             {
-                animation = _animation13,
+                animation = _animationCambioDeArma,
                 influence = InfluenceAnimation.Top,
                 Loop=false
             };
-            avatar.animation_Add(19, des20);
+            avatar.animation_Add((int)animaciones.CambioDeArma, desCambioDeArma);
 
 
 
@@ -659,32 +659,31 @@ namespace AvatarForTress{
             // This finds the ring-buffer slot where the next particle will land: (start + active)
             // % max. For example, start 6, active 3 and max 8 give slot 1. It has to be read
             // before AddParticles, because adding moves NumberOfActiveParticles on.
-            int partySystemLarga_particle01_start = (polvoImpacto.Children[0].ParticleStartIndex + polvoImpacto.Children[0].NumberOfActiveParticles) % polvoImpacto.Children[0].MaxNumberOfParticles;
-            int partySystemLarga_particle01_num = polvoImpacto.Children[0].AddParticles(4,null);
-            IParticleParameter<Vector3F> partySystemLarga_particle01_directions = polvoImpacto.Children[0].Parameters.Get<Vector3F>("Direction");
-            IParticleParameter<Vector3F> partySystemLarga_particle01_positions = polvoImpacto.Children[0].Parameters.Get<Vector3F>("Position");
+            int _particle01_start = (polvoImpacto.Children[0].ParticleStartIndex + polvoImpacto.Children[0].NumberOfActiveParticles) % polvoImpacto.Children[0].MaxNumberOfParticles;
+            int _particle01_num = polvoImpacto.Children[0].AddParticles(4,null);
+            IParticleParameter<Vector3F> _particle01_directions = polvoImpacto.Children[0].Parameters.Get<Vector3F>("Direction");
 
             // AddParticles can return 0 when the buffer is full. In that case nothing was added,
             // and writing directions at the computed slot would change particles already alive.
-            if (partySystemLarga_particle01_num > 0)
+            if (_particle01_num > 0)
             {
                 // Each extra slot is checked against the array length before writing. If start
                 // lands near the end of the buffer, start+1 to start+3 may fall outside the array
                 // and are skipped instead of wrapping.
-                if (partySystemLarga_particle01_directions.Values.Length > 0)
+                if (_particle01_directions.Values.Length > 0)
                 {
-                    partySystemLarga_particle01_directions.Values[partySystemLarga_particle01_start] = direccion;
-                    if (partySystemLarga_particle01_directions.Values.Length > partySystemLarga_particle01_start + 1)
+                    _particle01_directions.Values[_particle01_start] = direccion;
+                    if (_particle01_directions.Values.Length > _particle01_start + 1)
                     {
-                        partySystemLarga_particle01_directions.Values[partySystemLarga_particle01_start + 1] = direccion;
+                        _particle01_directions.Values[_particle01_start + 1] = direccion;
                     }
-                    if (partySystemLarga_particle01_directions.Values.Length > partySystemLarga_particle01_start + 2)
+                    if (_particle01_directions.Values.Length > _particle01_start + 2)
                     {
-                        partySystemLarga_particle01_directions.Values[partySystemLarga_particle01_start + 2] = direccion;
+                        _particle01_directions.Values[_particle01_start + 2] = direccion;
                     }
-                    if (partySystemLarga_particle01_directions.Values.Length > partySystemLarga_particle01_start + 3)
+                    if (_particle01_directions.Values.Length > _particle01_start + 3)
                     {
-                        partySystemLarga_particle01_directions.Values[partySystemLarga_particle01_start + 3] = direccion;
+                        _particle01_directions.Values[_particle01_start + 3] = direccion;
                     }
                 }
 
@@ -696,25 +695,25 @@ namespace AvatarForTress{
 
             // The same slot rule is used for the second child emitter, which takes two particles
             // per burst.
-            int partySystemLargaInterpolacion_particle01_start = (polvoImpacto.Children[1].ParticleStartIndex + polvoImpacto.Children[1].NumberOfActiveParticles) % polvoImpacto.Children[1].MaxNumberOfParticles;
-            int partySystemLargaInterpolacion_particle01_num = polvoImpacto.Children[1].AddParticles(2,null);
-            IParticleParameter<Vector3F> partySystemLargaInterpolacion_directions = polvoImpacto.Children[1].Parameters.Get<Vector3F>("Direction");
-            IParticleParameter<Vector3F> partySystemLargaInterpolacion_positions = polvoImpacto.Children[1].Parameters.Get<Vector3F>("Position");
-            if (partySystemLargaInterpolacion_particle01_num > 0)
+            int _particle02_start = (polvoImpacto.Children[1].ParticleStartIndex + polvoImpacto.Children[1].NumberOfActiveParticles) % polvoImpacto.Children[1].MaxNumberOfParticles;
+            int _particle02_num = polvoImpacto.Children[1].AddParticles(2,null);
+            IParticleParameter<Vector3F> _particle02_directions = polvoImpacto.Children[1].Parameters.Get<Vector3F>("Direction");
+            IParticleParameter<Vector3F> _particle02_positions = polvoImpacto.Children[1].Parameters.Get<Vector3F>("Position");
+            if (_particle02_num > 0)
             {
-                if (partySystemLargaInterpolacion_directions.Values.Length > 0)
+                if (_particle02_directions.Values.Length > 0)
                 {
-                    partySystemLargaInterpolacion_directions.Values[partySystemLargaInterpolacion_particle01_start] = direccion;
+                    _particle02_directions.Values[_particle02_start] = direccion;
                     // The two particles of the second emitter are placed 0.05 below, and then back
                     // at, the base position. This gives a short vertical span.
                     posInicioPoollin.Y = posInicioPoollin.Y - 0.05f;
-                    partySystemLargaInterpolacion_positions.Values[partySystemLargaInterpolacion_particle01_start] = posInicioPoollin;
+                    _particle02_positions.Values[_particle02_start] = posInicioPoollin;
                 }
-                if (partySystemLargaInterpolacion_directions.Values.Length > partySystemLargaInterpolacion_particle01_start + 1)
+                if (_particle02_directions.Values.Length > _particle02_start + 1)
                 {
-                    partySystemLargaInterpolacion_directions.Values[partySystemLargaInterpolacion_particle01_start + 1] = direccion;
+                    _particle02_directions.Values[_particle02_start + 1] = direccion;
                     posInicioPoollin.Y = posInicioPoollin.Y + 0.05f;
-                    partySystemLargaInterpolacion_positions.Values[partySystemLargaInterpolacion_particle01_start + 1] = posInicioPoollin; 
+                    _particle02_positions.Values[_particle02_start + 1] = posInicioPoollin; 
                 }
             }
 
@@ -775,7 +774,7 @@ namespace AvatarForTress{
 
                 // The stick values must be read into _moveDirecction and the yaw and pitch before
                 // the sections below test _moveDirecction for the breathing and footstep sounds.
-                UpdateLocalPlayer((float)ElapsedGameTime);
+                UpdateLocalPlayer(ElapsedGameTime);
 
                 #region Velocidades de movimiento al correr
                 // Running needs the left-stick click and no full-screen scope. The walk and run
@@ -788,7 +787,7 @@ namespace AvatarForTress{
                     SpeedCorriedo = 16;
                     ///Sonido de respiracion
 
-                    if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                    if (TypePlayerInGame == TypePlayer.Local)
                     {
                         // The first time, a cue is fetched and played only if the player is
                         // actually moving. After that, a finished cue is replaced with a fresh one
@@ -832,7 +831,7 @@ namespace AvatarForTress{
                 {
                     // Letting go of run stops any breathing at once, so it never carries over into
                     // walking.
-                    if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                    if (TypePlayerInGame == TypePlayer.Local)
                     {
                         if (sonidoRespirar != null)
                         {
@@ -868,7 +867,7 @@ namespace AvatarForTress{
                         tiempoSinTocarSuelo = maxTiempoSinTocarSuelo;
                     }
                 }
-                else if (TypePlayerInGame == TypePlayer.PlayerAvatar && GetCharacter.CharacterController.HasGroundContact)
+                else if (TypePlayerInGame == TypePlayer.Local && GetCharacter.CharacterController.HasGroundContact)
                 {
 
                     estaAire = false;
@@ -893,7 +892,7 @@ namespace AvatarForTress{
 
                     }
                 }
-                else if (saltoIniciado && TypePlayerInGame == TypePlayer.PlayerAvatar && GetCharacter.CharacterController.HasGroundContact)
+                else if (saltoIniciado && TypePlayerInGame == TypePlayer.Local && GetCharacter.CharacterController.HasGroundContact)
                 {
 
                     sonidoFinSalto = GetSoundBack.GetCue("FinalSalto");
@@ -918,7 +917,7 @@ namespace AvatarForTress{
                 #endregion
 
                 #region Granadas
-                if (this.TypePlayerInGame == TypePlayer.PlayerAvatar)
+                if (this.TypePlayerInGame == TypePlayer.Local)
                 {
                     #region LanzarGranada
 
@@ -1060,7 +1059,7 @@ namespace AvatarForTress{
                             statePlayer = animaciones.RecargaPistola;
 
 
-                            if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                            if (TypePlayerInGame == TypePlayer.Local)
                             {
                                
                                     sonidoRecarga = GetSoundBack.GetCue("recarga");
@@ -1082,7 +1081,7 @@ namespace AvatarForTress{
                         case animaciones.AndarRifle:
                             avatar.animation_Play((int)animaciones.RecargaRifle, SpeedRecarga);
                             statePlayer = animaciones.RecargaRifle;
-                            if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                            if (TypePlayerInGame == TypePlayer.Local)
                             {
                               
                                     sonidoRecarga = GetSoundBack.GetCue("recarga");
@@ -1161,13 +1160,13 @@ namespace AvatarForTress{
                 if (this.PlayerInput.TriggersLeft > 0)
                 {
                     DataGame.isPlayerAim = true;
-                    if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                    if (TypePlayerInGame == TypePlayer.Local)
                     {
                         // The crosshair takes the target colour when the view ray hits a player
                         // body, and is white otherwise.
                         if (testEnemigoMira(simulation, CameraPosition, directionCamera))
                         {
-                            DataGame.colorMiraNormal = DataGame.color;
+                            DataGame.colorMiraNormal = DataGame.colorMiraObjetivo;
                         }
                         else
                         {
@@ -1250,7 +1249,7 @@ namespace AvatarForTress{
                                     }
                                     else
                                     {
-                                        if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                                        if (TypePlayerInGame == TypePlayer.Local)
                                         {
                                             
                                                 sonidoCick = GetSoundBack.GetCue("click");
@@ -1339,7 +1338,7 @@ namespace AvatarForTress{
                                             // held.
                                             if (this.PlayerInput.TriggersRight > 0 && PlayerInputOld.TriggersRight == 0)
                                             {
-                                                if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                                                if (TypePlayerInGame == TypePlayer.Local)
                                                 {
                                                     
                                                         sonidoCick = GetSoundBack.GetCue("click");
@@ -1390,7 +1389,7 @@ namespace AvatarForTress{
                                         }
                                         else
                                         {
-                                            if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                                            if (TypePlayerInGame == TypePlayer.Local)
                                             {
                                                 
                                                     sonidoCick = GetSoundBack.GetCue("click");
@@ -1446,7 +1445,7 @@ namespace AvatarForTress{
                                 // the scope stays closed, even while aiming.
                                 if (TypeWeaponPlayerUse == TypeWeapon.Sniper)
                                 {
-                                    if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                                    if (TypePlayerInGame == TypePlayer.Local)
                                     {
                                         GetWeaponUse.Visible(false);
                                     }
@@ -1493,7 +1492,7 @@ namespace AvatarForTress{
                                             {
                                                 if (this.PlayerInput.TriggersRight > 0 && PlayerInputOld.TriggersRight == 0)
                                                 {
-                                                    if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                                                    if (TypePlayerInGame == TypePlayer.Local)
                                                     {
                                                         
                                                             sonidoCick = GetSoundBack.GetCue("click");
@@ -1534,7 +1533,7 @@ namespace AvatarForTress{
                                         }
                                         else
                                         {
-                                            if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                                            if (TypePlayerInGame == TypePlayer.Local)
                                             {
                                                 
                                                     sonidoCick = GetSoundBack.GetCue("click");
@@ -1600,7 +1599,7 @@ namespace AvatarForTress{
                                     }
                                     else
                                     {
-                                        if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                                        if (TypePlayerInGame == TypePlayer.Local)
                                         {
                                             
                                                 sonidoCick = GetSoundBack.GetCue("click");
@@ -1685,7 +1684,7 @@ namespace AvatarForTress{
                 {
 
                     DataGame.isPlayerAim = false;
-                    if (this.TypePlayerInGame == TypePlayer.PlayerAvatar)
+                    if (this.TypePlayerInGame == TypePlayer.Local)
                     {
                         #region Zoom para la miran cruz
                         //Centro centro mira aumentara hasta cierto punto.
@@ -1704,7 +1703,7 @@ namespace AvatarForTress{
                         DataGame.pintaMiraCruz = true;
                         if (testEnemigoMira(simulation, CameraPosition, directionCamera))
                         {
-                            DataGame.colorMiraNormal = DataGame.color;
+                            DataGame.colorMiraNormal = DataGame.colorMiraObjetivo;
                         }
                         else
                         {
@@ -1782,7 +1781,7 @@ namespace AvatarForTress{
                                     }
                                     else
                                     {
-                                        if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                                        if (TypePlayerInGame == TypePlayer.Local)
                                         {
                                             
                                                 sonidoCick = GetSoundBack.GetCue("click");
@@ -1845,7 +1844,7 @@ namespace AvatarForTress{
                                             #endregion
                                             else
                                             {
-                                                if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                                                if (TypePlayerInGame == TypePlayer.Local)
                                                 {
                                                     if (this.PlayerInput.TriggersRight > 0 && PlayerInputOld.TriggersRight == 0)
                                                     {
@@ -1889,7 +1888,7 @@ namespace AvatarForTress{
                                         }
                                         else
                                         {
-                                            if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                                            if (TypePlayerInGame == TypePlayer.Local)
                                             {
                                                 
                                                     sonidoCick = GetSoundBack.GetCue("click");
@@ -1943,7 +1942,7 @@ namespace AvatarForTress{
                                     }
                                     else
                                     {
-                                        if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                                        if (TypePlayerInGame == TypePlayer.Local)
                                         {
                                             
                                                 sonidoCick = GetSoundBack.GetCue("click");
@@ -2018,7 +2017,7 @@ namespace AvatarForTress{
                                         {
                                             if (this.PlayerInput.TriggersRight > 0 && PlayerInputOld.TriggersRight == 0)
                                             {
-                                                if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                                                if (TypePlayerInGame == TypePlayer.Local)
                                                 {
                                                     
                                                         sonidoCick = GetSoundBack.GetCue("click");
@@ -2106,7 +2105,7 @@ namespace AvatarForTress{
 
                     if (sonidoSalto == null || !sonidoSalto.IsPlaying)
                         sonidoSalto = GetSoundBack.GetCue("salto");
-                    if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                    if (TypePlayerInGame == TypePlayer.Local)
                     {
                         if (!sonidoSalto.IsPlaying)
                         {
@@ -2595,7 +2594,7 @@ namespace AvatarForTress{
                 // the local animation matrix. Later frames keep the character still until the clip
                 // ends.
                 if(!avatar.animation_IsPlay((int)animaciones.Muerto)){
-                    if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                    if (TypePlayerInGame == TypePlayer.Local)
                     {
                         avatar.ChangeMatrixLocal();
                     }
@@ -2610,7 +2609,7 @@ namespace AvatarForTress{
                             //salto
                             GetCharacter.Update(ElapsedGameTime, Vector3F.Zero, 0.0f, 0.0f, false, false, 0, 0);
                             
-                            if(TypePlayerInGame==TypePlayer.PlayerAvatar)
+                            if(TypePlayerInGame==TypePlayer.Local)
                             avatar.Update(gametime,(Microsoft.Xna.Framework.Matrix)GetCharacterPoseUpDownLock,true);
                             else{
                                 GetCharacter.UpdateRemote(gametime, latency, PacketSendTime, PositionRed, YawPitchRed.X, YawPitchRed.Y, ElapsedGameTime, Vector3F.Zero, 0.0f, 0.0f, false, false, 0, 0);
@@ -2625,7 +2624,7 @@ namespace AvatarForTress{
 
                         if (this.PlayerInput.BotonsX && !PlayerInputOld.BotonsX)
                     {
-                        if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                        if (TypePlayerInGame == TypePlayer.Local)
                         {
                             avatar.ResetMatrixLocal();
                         }
@@ -2653,7 +2652,7 @@ namespace AvatarForTress{
                     if (tiempoPaso <= TimeSpan.Zero)
                     {
                         tiempoPaso = tiempoPasoNormal;
-                        if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                        if (TypePlayerInGame == TypePlayer.Local)
                         {
                             sonidoAndar = GetSoundBack.GetCue("paso");
                             if (sonidoAndar != null)
@@ -2683,7 +2682,7 @@ namespace AvatarForTress{
 
                     
                         #region Sonido jugador
-                        if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                        if (TypePlayerInGame == TypePlayer.Local)
                         {
                             sonidoCorrer = GetSoundBack.GetCue("paso");
                             if (sonidoCorrer != null)
@@ -2710,14 +2709,14 @@ namespace AvatarForTress{
                 #endregion
 
                 #region Character
-                if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                if (TypePlayerInGame == TypePlayer.Local)
                 {
                     // While paused or when the game is ending, the local character gets zero
                     // input, so a held stick cannot move it in the background.
                     if (!DataGame.gameInPaused && DataGame.gamePlay!=GameState.EndGame && DataGame.gamePlay!=GameState.ExitGame)
                     {
                         //Actualizamos la posicion, yaw y pitch
-                        GetCharacter.Update((float)ElapsedGameTime, _moveDirecction, _rotationYaw, _rotationPitch, IsJump, IsImpulse, impulsePower, _velocityFactor);
+                        GetCharacter.Update(ElapsedGameTime, _moveDirecction, _rotationYaw, _rotationPitch, IsJump, IsImpulse, impulsePower, _velocityFactor);
                     }
                     else
                     {
@@ -2725,7 +2724,7 @@ namespace AvatarForTress{
                             _velocityFactor = 0;
                             _moveDirecction = Vector3F.Zero;
 
-                            GetCharacter.Update((float)ElapsedGameTime, Vector3F.Zero, 0.0f, 0.0f, false, false, 0, 0);
+                            GetCharacter.Update(ElapsedGameTime, Vector3F.Zero, 0.0f, 0.0f, false, false, 0, 0);
                         
                     }
                     avatar.Update(gametime, CameraPose, false);
@@ -2736,7 +2735,7 @@ namespace AvatarForTress{
                 else
                 {
                     ///Actualizacion premdiccion y animacion posiciones remotas
-                    GetCharacter.UpdateRemote(gametime, latency, PacketSendTime, PositionRed, YawPitchRed.X, YawPitchRed.Y, (float)ElapsedGameTime, _moveDirecction, _rotationYaw, _rotationPitch, IsJump, IsImpulse, impulsePower, _velocityFactor);
+                    GetCharacter.UpdateRemote(gametime, latency, PacketSendTime, PositionRed, YawPitchRed.X, YawPitchRed.Y, ElapsedGameTime, _moveDirecction, _rotationYaw, _rotationPitch, IsJump, IsImpulse, impulsePower, _velocityFactor);
                     avatar.Update(gametime, (Microsoft.Xna.Framework.Matrix)GetCharacterPoseUpDownLock, false);
                     avatar.RotaColumna(YawPitchRed.Y); 
                 }
@@ -2764,20 +2763,20 @@ namespace AvatarForTress{
             // matrix. The order matters, because XNA multiplies row vectors.
             WeaponPlayerWordMatrixUse = WeaponPlayerMatrixUse * WorldMatrix;
 
-            Microsoft.Xna.Framework.Matrix auxParticulasMatrizPolvoImpacto;
-            if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+            Microsoft.Xna.Framework.Matrix auxParticulasMatrizFogonazo;
+            if (TypePlayerInGame == TypePlayer.Local)
             {
-                auxParticulasMatrizPolvoImpacto = Microsoft.Xna.Framework.Matrix.CreateTranslation(GetPosicionFogonado);
+                auxParticulasMatrizFogonazo = Microsoft.Xna.Framework.Matrix.CreateTranslation(GetPosicionFogonado);
             }else{
 
                 // Remote sniper flashes are pushed a further 34 along local Z, while all other
                 // cases use the muzzle position unchanged.
                 if (TypeWeaponPlayerUse == TypeWeapon.Sniper)
                 {
-                    auxParticulasMatrizPolvoImpacto = Microsoft.Xna.Framework.Matrix.CreateTranslation(new Microsoft.Xna.Framework.Vector3(GetPosicionFogonado.X, GetPosicionFogonado.Y, GetPosicionFogonado.Z+34.0f));
+                    auxParticulasMatrizFogonazo = Microsoft.Xna.Framework.Matrix.CreateTranslation(new Microsoft.Xna.Framework.Vector3(GetPosicionFogonado.X, GetPosicionFogonado.Y, GetPosicionFogonado.Z+34.0f));
                 }
                 else {
-                    auxParticulasMatrizPolvoImpacto = Microsoft.Xna.Framework.Matrix.CreateTranslation(GetPosicionFogonado);
+                    auxParticulasMatrizFogonazo = Microsoft.Xna.Framework.Matrix.CreateTranslation(GetPosicionFogonado);
                 }
                     
             }
@@ -2786,7 +2785,7 @@ namespace AvatarForTress{
             
             // All four flash systems share one pose, so the local and remote flashes both come
             // from the same muzzle point.
-            Pose wordMatrixSalida = Pose.FromMatrix(auxParticulasMatrizPolvoImpacto * WeaponPlayerWordMatrixUse);
+            Pose wordMatrixSalida = Pose.FromMatrix(auxParticulasMatrizFogonazo * WeaponPlayerWordMatrixUse);
 
             _particleSystem.Pose = wordMatrixSalida;
             _particleSystemLarga.Pose = wordMatrixSalida;
@@ -2800,7 +2799,7 @@ namespace AvatarForTress{
 
             #region testEnemigo
 
-            if(TypePlayerInGame==TypePlayer.PlayerAvatar){
+            if(TypePlayerInGame==TypePlayer.Local){
 
                     miraContac = testEnemigoMira(simulation, CameraPosition, directionCamera);
                     // The local player's scope, zoom and crosshair values are published to the
@@ -2958,7 +2957,7 @@ namespace AvatarForTress{
         public override void reapareceJugador(Vector3F pos)
         {
             base.reapareceJugador(pos);
-            if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+            if (TypePlayerInGame == TypePlayer.Local)
             {
                 avatar.ResetMatrixLocal();
             }
@@ -2997,7 +2996,7 @@ namespace AvatarForTress{
         /// </summary>
         public override void colisionCapsulaActiva(TypePlayer typo)
         {
-            if (typo == TypePlayer.PlayerAvatar)
+            if (typo == TypePlayer.Local)
             {
                 GetCharacter.CharacterController.CollisionGroup = 1;
             }
@@ -3040,7 +3039,6 @@ namespace AvatarForTress{
             if (contactSet != null)
                 if (contactSet.Count > 0)
                 {
-                    var contact = contactSet[0];
                     CollisionObject other = (contactSet.ObjectA == rayCollisionObject) ? contactSet.ObjectB : contactSet.ObjectA;
                     RigidBody rigidContactoGet = other.GeometricObject as RigidBody;
 
@@ -3062,11 +3060,11 @@ namespace AvatarForTress{
                                  {
                                      if (rigidContactoGet.Name == "Azul")
                                      {
-                                         DataGame.color = Microsoft.Xna.Framework.Color.DarkBlue;
+                                         DataGame.colorMiraObjetivo = Microsoft.Xna.Framework.Color.DarkBlue;
                                      }
                                      else
                                      {
-                                         DataGame.color = Microsoft.Xna.Framework.Color.Red;
+                                         DataGame.colorMiraObjetivo = Microsoft.Xna.Framework.Color.Red;
                                      }
 
                                  }
@@ -3074,16 +3072,16 @@ namespace AvatarForTress{
                                  {
                                      if (rigidContactoGet.Name == "Rojo")
                                      {
-                                         DataGame.color = Microsoft.Xna.Framework.Color.DarkBlue;
+                                         DataGame.colorMiraObjetivo = Microsoft.Xna.Framework.Color.DarkBlue;
                                      }
                                      else
                                      {
-                                         DataGame.color = Microsoft.Xna.Framework.Color.Red;
+                                         DataGame.colorMiraObjetivo = Microsoft.Xna.Framework.Color.Red;
                                      }
                                  }
                              }
                              else {
-                                 DataGame.color = Microsoft.Xna.Framework.Color.Red;
+                                 DataGame.colorMiraObjetivo = Microsoft.Xna.Framework.Color.Red;
                              }
                             
                              
@@ -3118,7 +3116,7 @@ namespace AvatarForTress{
             if (GetWeaponUse.municionCargadorUso > 0)
             {
                 #region Disparo jugador
-                if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                if (TypePlayerInGame == TypePlayer.Local)
                 {
                     // Shot is cleared before every shot, so a miss never carries over the previous
                     // frame's target.
@@ -3219,7 +3217,6 @@ namespace AvatarForTress{
                                     int _particle01_start = (polvoImpacto.Children[0].ParticleStartIndex + polvoImpacto.Children[0].NumberOfActiveParticles) % polvoImpacto.Children[0].MaxNumberOfParticles;
                                     int _particle01_num = polvoImpacto.Children[0].AddParticles(4,null);
                                     IParticleParameter<Vector3F> _particle01_directions = polvoImpacto.Children[0].Parameters.Get<Vector3F>("Direction");
-                                    IParticleParameter<Vector3F> _particle01_positions = polvoImpacto.Children[0].Parameters.Get<Vector3F>("Position");
                                     
                                     if (_particle01_num > 0)
                                     {
@@ -3340,7 +3337,6 @@ namespace AvatarForTress{
                                     int _particle01_start = (polvoImpacto.Children[0].ParticleStartIndex + polvoImpacto.Children[0].NumberOfActiveParticles) % polvoImpacto.Children[0].MaxNumberOfParticles;
                                     int _particle01_num = polvoImpacto.Children[0].AddParticles(4,null);
                                     IParticleParameter<Vector3F> _particle01_directions = polvoImpacto.Children[0].Parameters.Get<Vector3F>("Direction");
-                                    IParticleParameter<Vector3F> _particle01_positions = polvoImpacto.Children[0].Parameters.Get<Vector3F>("Position");
                                     
                                     if (_particle01_num > 0)
                                     {
@@ -3448,7 +3444,7 @@ namespace AvatarForTress{
 
                 #region Particulas y sonido de prueba jugador
                 //caso de ser el juegador
-                if (TypePlayerInGame == TypePlayer.PlayerAvatar)
+                if (TypePlayerInGame == TypePlayer.Local)
                 {
                     //Particulas jugador local
                     if (TypeWeaponPlayerUse == TypeWeapon.Pistola)

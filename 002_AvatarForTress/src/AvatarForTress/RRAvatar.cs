@@ -119,7 +119,7 @@ namespace AvatarForTress
             // The player is drawn at half scale and lowered by half of (Height - 0.3); a height of
             // 1.8 gives (1.8 - 0.3) / 2 = 0.75 down. Other types keep full scale, and both shift
             // 0.005 along Z.
-            if (type == TypePlayer.Player)
+            if (type == TypePlayer.Local)
             {
                 localMatrix = Matrix.CreateScale(0.5f, 0.5f, 0.5f)*
                              Matrix.CreateTranslation(0.0f, -(avatar.Description.Height - 0.3f) / 2.0f, 0.005f);
@@ -219,7 +219,7 @@ namespace AvatarForTress
 
             avatar.Visibility = SynapseGaming.LightingSystem.Core.ObjectVisibility.RenderedAndCastShadows;
 
-            if (type == TypePlayer.Player)
+            if (type == TypePlayer.Local)
             {
                 localMatrix = Matrix.CreateScale(0.5f, 0.5f, 0.5f) *
                                         Matrix.CreateTranslation(0.0f, -(avatar.Description.Height - 0.3f) / 2.0f, 0.005f);
@@ -274,7 +274,7 @@ namespace AvatarForTress
 
             UpdateTransforms();
 
-            if(typePlayer == TypePlayer.Player)
+            if(typePlayer == TypePlayer.Local)
                 ReduceCabeza();
         }
 

@@ -6,9 +6,6 @@ namespace AvatarForTress
     public enum TypePlayer
     {
         Local,
-        // Other names the player code uses for the local player.
-        PlayerAvatar = Local,
-        Player = Local,
         Remote
     }
 }
