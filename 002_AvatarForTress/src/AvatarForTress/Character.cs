@@ -189,9 +189,7 @@ namespace AvatarForTress
                 orientation = QuaternionF.CreateRotationY(_yaw);
             }
 
-            Pose pose = new Pose(position, orientation);
-
-            return pose;
+            return new Pose(position, orientation);
         }
 
         
@@ -243,7 +241,6 @@ namespace AvatarForTress
                 
                 // También se podría incluso cambiar la propiedad _Simulation.CollisionDomain.CollisionDetection.CollisionFilter
                 // en cualquier momento.
-                ICollisionFilter unused = _simulation.CollisionDomain.CollisionDetection.CollisionFilter;
                 // UserData and Name carry the side of the player: "Enemigo" in deathmatch, or else
                 // "Azul" or "Rojo" by team.
                 if(DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
@@ -368,7 +365,7 @@ namespace AvatarForTress
             // Normalized so diagonal input is not faster. A zero vector stays zero.
             _moveDirection.TryNormalize();
 
-            Vector3F localMoveVelocity = _moveDirection * velocity;
+            Vector3F moveVelocity = _moveDirection * velocity;
 
 
 
@@ -383,18 +380,18 @@ namespace AvatarForTress
             {
                 if (salto)
                 {
-                    CharacterController.Move(localMoveVelocity, _JumpVelocity, deltaTime);
+                    CharacterController.Move(moveVelocity, _JumpVelocity, deltaTime);
                 }
                 else
                 {
-                    CharacterController.Move(localMoveVelocity, impulsoVelocity, deltaTime);
+                    CharacterController.Move(moveVelocity, impulsoVelocity, deltaTime);
                     impulso = false;
                 }
             }
             else
             {
                 //  resto de movient
-                CharacterController.Move(localMoveVelocity, 0f, deltaTime);
+                CharacterController.Move(moveVelocity, 0f, deltaTime);
             }
 
 
@@ -480,8 +477,8 @@ namespace AvatarForTress
             // se le aplica el smoothing
             float smoothingFactor = 1f / (GamePlayFortress.UpdatesFramesPosPlayersrMax); // updating each frame.
 
-            // With UpdatesFramesPosPlayersrMax set to 10, the blend back to the simulated state
-            // ends after 10 calls.
+            // With UpdatesFramesPosPlayersrMax set to 6, the blend back to the simulated state
+            // ends after 6 calls.
             currentSmoothing -= smoothingFactor;
 
             // Don't want it to go negative though.
@@ -555,7 +552,7 @@ namespace AvatarForTress
 
             _moveDirection.TryNormalize();
 
-            Vector3F localMoveVelocity = _moveDirection * velocity;
+            Vector3F moveVelocity = _moveDirection * velocity;
 
 
 
@@ -572,18 +569,18 @@ namespace AvatarForTress
                 {
                     
 
-                    CharacterController.Move(localMoveVelocity, _JumpVelocity, deltaTime);
+                    CharacterController.Move(moveVelocity, _JumpVelocity, deltaTime);
                 }
                 else
                 {
-                    CharacterController.Move(localMoveVelocity, impulsoVelocity, deltaTime);
+                    CharacterController.Move(moveVelocity, impulsoVelocity, deltaTime);
                     impulso = false;
                 }
             }
             else
             {
                 //  resto de movient
-                CharacterController.Move(localMoveVelocity, 0f, deltaTime);
+                CharacterController.Move(moveVelocity, 0f, deltaTime);
             }
         }
 
@@ -636,8 +633,8 @@ namespace AvatarForTress
 
             _moveDirection.TryNormalize();
 
-            Vector3F localMoveVelocity = _moveDirection * velocity;
-            moventState._position += localMoveVelocity * deltaTime;
+            Vector3F moveVelocity = _moveDirection * velocity;
+            moventState._position += moveVelocity * deltaTime;
 
 
 
@@ -652,11 +649,11 @@ namespace AvatarForTress
             {
                 if (salto)
                 {
-                    CharacterController.Move(localMoveVelocity, _JumpVelocity, deltaTime);
+                    CharacterController.Move(moveVelocity, _JumpVelocity, deltaTime);
                 }
                 else
                 {
-                    CharacterController.Move(localMoveVelocity, impulsoVelocity, deltaTime);
+                    CharacterController.Move(moveVelocity, impulsoVelocity, deltaTime);
                     impulso = false;
                 }
 
@@ -668,7 +665,7 @@ namespace AvatarForTress
             else
             {
                
-                CharacterController.Move(localMoveVelocity, 0f, deltaTime);
+                CharacterController.Move(moveVelocity, 0f, deltaTime);
             }
 
         }

@@ -20,7 +20,6 @@ using DigitalRune.Geometry.Shapes;
 using DigitalRune.Physics.ForceEffects;
 using DigitalRune.Geometry;
 using DigitalRune.Geometry.Collisions;
-using Range = DigitalRune.Mathematics.Statistics.Range<float>;
 using DigitalRune.Threading;
 using DigitalRune.Game.Input;
 using DigitalRune.Game;
@@ -230,7 +229,7 @@ namespace AvatarForTress
 
             messageDisplay = (IMessageDisplay)_screenManager.Game.Services.GetService(typeof(IMessageDisplay));
 
-            if (DataGame.typeMacthPlaying == TypeMacth.Free_to_all)
+            if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
             {
                 maximaPuntuacionPartida = 20.0f;
             }
@@ -352,9 +351,9 @@ namespace AvatarForTress
                         throw new ArgumentNullException("_particleSystem", "No se ha creado el objeto");
                     }
                     _particleSystem.Pose = new DigitalRune.Geometry.Pose(
-                       new DigitalRune.Mathematics.Algebra.Vector3F(((IMovableObject)item.Entities[0]).World.M41,
-                      ((IMovableObject)item.Entities[0]).World.M42,
-                      ((IMovableObject)item.Entities[0]).World.M43
+                       new DigitalRune.Mathematics.Algebra.Vector3F(item.Entities[0].World.M41,
+                      item.Entities[0].World.M42,
+                      item.Entities[0].World.M43
                       ));
                     ParticleSystemService.ParticleSystems.Add(_particleSystem);
                 }
@@ -655,7 +654,7 @@ namespace AvatarForTress
                             {
                                 data.playerStateLive = GameState.EndLoading;
                                 packetWriter.Write((byte)PacketTypes.PlayerState);
-                                packetWriter.Write((byte)data.idLive);
+                                packetWriter.Write(data.idLive);
                                 packetWriter.Write((byte)data.playerStateLive);
                                 _networkSession.LocalGamers[0].SendData(packetWriter, SendDataOptions.ReliableInOrder);
                             }
@@ -679,15 +678,15 @@ namespace AvatarForTress
                                     {
                                         data.playerStateLive = GameState.Ready;
                                         packetWriter.Write((byte)PacketTypes.PlayerState);
-                                        packetWriter.Write((byte)data.idLive);
-                                        packetWriter.Write((byte)4);
+                                        packetWriter.Write(data.idLive);
+                                        packetWriter.Write((byte)GameState.Ready);
                                         _networkSession.LocalGamers[0].SendData(packetWriter, SendDataOptions.ReliableInOrder);
                                     }
                                     else
                                     {
                                         data.playerStateLive = GameState.playGame;
                                         packetWriter.Write((byte)PacketTypes.PlayerJoinReady);
-                                        packetWriter.Write((byte)data.idLive);
+                                        packetWriter.Write(data.idLive);
                                         packetWriter.Write(data.salidaDadaHost);
                                         _networkSession.LocalGamers[0].SendData(packetWriter, SendDataOptions.ReliableInOrder);
 
@@ -792,7 +791,7 @@ namespace AvatarForTress
             posicionEquipoRojo = 0;
             if (_networkSession.IsHost && (_networkSession.AllGamers.Count > 0))
             {
-                LocalNetworkGamer gamertest = _networkSession.Host as LocalNetworkGamer;
+                LocalNetworkGamer hostGamer = _networkSession.Host as LocalNetworkGamer;
 
                 for (int j = 0; j < _networkSession.AllGamers.Count; j++)
                 {
@@ -801,7 +800,7 @@ namespace AvatarForTress
                     if (data != null && data.jugador != null)
                     {
                         posicionSalida = DataGame.zonaSalidaDeatmatch[zonaSalida, DataGame.Srandom.Next(0, 3)];
-                        if (DataGame.typeMacthPlaying == TypeMacth.Free_to_all)
+                        if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                         {
                             zonaSalida++;
                             if (zonaSalida > 5) zonaSalida = 0;
@@ -825,7 +824,7 @@ namespace AvatarForTress
                         packetWriter.Write(data.idLive);
                         packetWriter.Write(posicionSalida);
                         packetWriter.Write((byte)DataGame.gamePlay);
-                        gamertest.SendData(packetWriter, SendDataOptions.ReliableInOrder);
+                        hostGamer.SendData(packetWriter, SendDataOptions.ReliableInOrder);
                     }
                 }
             }
@@ -955,8 +954,7 @@ namespace AvatarForTress
                                 {
                                     if (allPlayersReady)
                                     {
-                                        TimeSpan timepoTemp = gameTime.TotalGameTime;
-                                        if ((int)(timepoTemp.TotalSeconds) - tiempoAjuste > 3)
+                                        if ((int)(gameTime.TotalGameTime.TotalSeconds) - tiempoAjuste > 3)
                                         {
                                             iniCountdown = true;
                                             DataGame.gamePlay = GameState.CountDown;
@@ -976,8 +974,8 @@ namespace AvatarForTress
                                     tiempoPasado = cuentaAtras;
                                     packetWriter.Write((byte)PacketTypes.timeAtras);
                                     packetWriter.Write((byte)cuentaAtras);
-                                    LocalNetworkGamer gamertest = _networkSession.Host as LocalNetworkGamer;
-                                    gamertest.SendData(packetWriter, SendDataOptions.ReliableInOrder);
+                                    LocalNetworkGamer hostGamer = _networkSession.Host as LocalNetworkGamer;
+                                    hostGamer.SendData(packetWriter, SendDataOptions.ReliableInOrder);
                                 }
                                 if (cuentaAtras < 1)
                                 {
@@ -986,8 +984,8 @@ namespace AvatarForTress
                                     DataGame.gamePlay = GameState.playGame;
                                     packetWriter.Write((byte)PacketTypes.gamePlay);
                                     packetWriter.Write((byte)DataGame.gamePlay);
-                                    LocalNetworkGamer gamertest = _networkSession.Host as LocalNetworkGamer;
-                                    gamertest.SendData(packetWriter, SendDataOptions.ReliableInOrder);
+                                    LocalNetworkGamer hostGamer = _networkSession.Host as LocalNetworkGamer;
+                                    hostGamer.SendData(packetWriter, SendDataOptions.ReliableInOrder);
                                 }
                             }
                         }
@@ -997,7 +995,7 @@ namespace AvatarForTress
 
                     if (DataGame.gamePlay == GameState.playGame && _networkSession.IsHost)
                     {
-                        LocalNetworkGamer gamertest = _networkSession.Host as LocalNetworkGamer;
+                        LocalNetworkGamer hostGamer = _networkSession.Host as LocalNetworkGamer;
                         if (ScoreBlueTeam >= maximaPuntuacionPartida || ScoreRedTeam >= maximaPuntuacionPartida || ScoreAllToAll >= maximaPuntuacionPartida || tiempo <= TimeSpan.Zero)
                         {
 
@@ -1021,7 +1019,7 @@ namespace AvatarForTress
                             {
                                 packetWriter.Write((byte)PacketTypes.gamePlay);
                                 packetWriter.Write((byte)GameState.EndGame);
-                                gamertest.SendData(packetWriter, SendDataOptions.ReliableInOrder);
+                                hostGamer.SendData(packetWriter, SendDataOptions.ReliableInOrder);
                                 DataGame.gamePlay = GameState.EndGame;
                             }
                         }
@@ -1036,7 +1034,7 @@ namespace AvatarForTress
                                 data.jugador.timeReaparece -= elapsedTime;
                                 if (data.jugador.timeReaparece < 0.0f && data.jugador.playerActive)
                                 {
-                                    if (DataGame.typeMacthPlaying == TypeMacth.Free_to_all)
+                                    if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                                     {
                                         posicionSalida = DataGame.zonaSalidaDeatmatch[zonaSalida, DataGame.Srandom.Next(0, 3)];
                                         zonaSalida++;
@@ -1060,7 +1058,7 @@ namespace AvatarForTress
                                     packetWriter.Write((byte)PacketTypes.PlayerReaparece);
                                     packetWriter.Write(data.idLive);
                                     packetWriter.Write(posicionSalida);
-                                    gamertest.SendData(packetWriter, SendDataOptions.ReliableInOrder);
+                                    hostGamer.SendData(packetWriter, SendDataOptions.ReliableInOrder);
                                 }
                             }
                         }
@@ -1086,9 +1084,8 @@ namespace AvatarForTress
                                         DataGame.namePlayerContac = player1.Gamertag;
                                         DigitalRune.Geometry.Shapes.Aabb ObjetoMira = data.jugador.GetCharacter.CharacterController.Body.Aabb;
 
-                                        DigitalRune.Mathematics.Algebra.Vector3F pointTest1 = ObjetoMira.Center;
 
-                                        DataGame.positionCharacterText = pointTest1.ToXna();
+                                        DataGame.positionCharacterText = ObjetoMira.Center.ToXna();
                                         DataGame.heightPlayer = data.jugador.GetCharacter.CharacterController.Height;
                                         DataGame.positionCharacterText.Y += 1f;
                                     }
@@ -1131,7 +1128,6 @@ namespace AvatarForTress
                                     data.jugador.IsExplosionGranadeLetal = false;
                                     Vector3 posicionEnemigo = Vector3.Zero;
                                     float distancia = 0;
-                                    int playerMuertos = 0;
                                     foreach (NetworkGamer player1Remoto in _networkSession.AllGamers)
                                     {
                                         PlayerData dataRemoto = player1Remoto.Tag as PlayerData;
@@ -1148,8 +1144,7 @@ namespace AvatarForTress
                                                     {
                                                         dataRemoto.jugador.IsDie = true;
                                                         dataRemoto.jugador.colisionCapsulaDesactiva();
-                                                        playersDieGranada.Add((byte)player1Remoto.Id);
-                                                        playerMuertos++;
+                                                        playersDieGranada.Add(player1Remoto.Id);
                                                     }
                                                 }
                                             }
@@ -1543,15 +1538,15 @@ namespace AvatarForTress
             }
             if (DataGame.positionCharacterText != Vector3.Zero)
             {
-                Vector3 virtualParticlePos = Vector3.Zero;
+                Vector3 posicionTexto = Vector3.Zero;
                 Viewport v = ScreenManager.GraphicsDevice.Viewport;
-                virtualParticlePos = v.Project(DataGame.positionCharacterText, _camera.Projection, (Matrix)_camera.Pose.Inverse, Matrix.Identity);
+                posicionTexto = v.Project(DataGame.positionCharacterText, _camera.Projection, (Matrix)_camera.Pose.Inverse, Matrix.Identity);
 
                 Vector2 FontOrigin = font.MeasureString(DataGame.namePlayerContac) / 2;
-                virtualParticlePos.X -= FontOrigin.X;
-                virtualParticlePos.Y -= FontOrigin.Y * 2;
+                posicionTexto.X -= FontOrigin.X;
+                posicionTexto.Y -= FontOrigin.Y * 2;
 
-                _spriteBatch.DrawString(font, DataGame.namePlayerContac, new Vector2(virtualParticlePos.X, virtualParticlePos.Y), (DataGame.colorMiraNormal == Color.White) ? Color.Blue : Color.Red);
+                _spriteBatch.DrawString(font, DataGame.namePlayerContac, new Vector2(posicionTexto.X, posicionTexto.Y), (DataGame.colorMiraNormal == Color.White) ? Color.Blue : Color.Red);
             }
 
             if (TransitionPosition > 0 || pauseAlpha > 0)
@@ -1587,7 +1582,7 @@ namespace AvatarForTress
             }
             if (_networkSession != null)
             {
-                _spriteBatch.Draw(menuJuego, new Rectangle((int)areasegura.X, (int)areasegura.Height - 176, 355, 176), Color.White);
+                _spriteBatch.Draw(menuJuego, new Rectangle(areasegura.X, areasegura.Height - 176, 355, 176), Color.White);
             }
 
 
@@ -1630,8 +1625,8 @@ namespace AvatarForTress
 
                 if (DataGame.typeMacthPlaying == TypeMacth.Team_Deathmatch)
                 {
-                    _spriteBatch.Draw(barraProgreso, new Rectangle((int)areasegura.X + 44, (int)areasegura.Height - 162, (int)(ScoreBlueTeam * divisionBarra), 13), new Rectangle(5, 5, 1, 1), Color.Blue);
-                    _spriteBatch.Draw(barraProgreso, new Rectangle((int)areasegura.X + 44, (int)areasegura.Height - 138, (int)(ScoreRedTeam * divisionBarra), 13), new Rectangle(5, 5, 1, 1), Color.Red);
+                    _spriteBatch.Draw(barraProgreso, new Rectangle(areasegura.X + 44, areasegura.Height - 162, (int)(ScoreBlueTeam * divisionBarra), 13), new Rectangle(5, 5, 1, 1), Color.Blue);
+                    _spriteBatch.Draw(barraProgreso, new Rectangle(areasegura.X + 44, areasegura.Height - 138, (int)(ScoreRedTeam * divisionBarra), 13), new Rectangle(5, 5, 1, 1), Color.Red);
                     _spriteBatch.DrawString(font, ScoreRedTeam.ToString(), new Vector2((float)areasegura.X + 15, (float)areasegura.Height - 146), Color.Red);
                     _spriteBatch.DrawString(font, ScoreBlueTeam.ToString(), new Vector2((float)areasegura.X + 15, (float)areasegura.Height - 170), Color.Blue);
                 }
@@ -1639,8 +1634,8 @@ namespace AvatarForTress
                 {
                     if(instancePlayerLocal !=null)
                     {
-                        _spriteBatch.Draw(barraProgreso, new Rectangle((int)areasegura.X + 44, (int)areasegura.Height - 162, (int)(instancePlayerLocal.GetSetAbatidosPartida * divisionBarra), 13), new Rectangle(5, 5, 1, 1), Color.Blue);
-                        _spriteBatch.Draw(barraProgreso, new Rectangle((int)areasegura.X + 44, (int)areasegura.Height - 138, (int)(ScoreAllToAll * divisionBarra), 13), new Rectangle(5, 5, 1, 1), Color.White);
+                        _spriteBatch.Draw(barraProgreso, new Rectangle(areasegura.X + 44, areasegura.Height - 162, (int)(instancePlayerLocal.GetSetAbatidosPartida * divisionBarra), 13), new Rectangle(5, 5, 1, 1), Color.Blue);
+                        _spriteBatch.Draw(barraProgreso, new Rectangle(areasegura.X + 44, areasegura.Height - 138, (int)(ScoreAllToAll * divisionBarra), 13), new Rectangle(5, 5, 1, 1), Color.White);
                         _spriteBatch.DrawString(font, ScoreAllToAll.ToString(), new Vector2((float)areasegura.X + 15, (float)areasegura.Height - 146), Color.White);
                         _spriteBatch.DrawString(font, instancePlayerLocal.GetSetAbatidosPartida.ToString(), new Vector2((float)areasegura.X + 15, (float)areasegura.Height - 170), Color.Blue);
                     }
@@ -1749,7 +1744,7 @@ namespace AvatarForTress
                                     actualizarTiempo = false;
                                     packetWriter.Write((byte)tiempo.Minutes);
                                     packetWriter.Write((byte)tiempo.Seconds);
-                                    if (DataGame.typeMacthPlaying == TypeMacth.Free_to_all)
+                                    if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                                     {
                                         packetWriter.Write((byte)ScoreAllToAll);
                                     }
@@ -1781,7 +1776,6 @@ namespace AvatarForTress
         public void ProcesaPaquetes()
         {
             // Procesar paquetes de entrada de otros jugadores.
-            bool testx = false;
             if (_networkSession != null)
             {
                 if (_networkSession.LocalGamers.Count > 0)
@@ -1789,7 +1783,6 @@ namespace AvatarForTress
                     // Procesar paquetes entrantes.
                     while (_networkSession.LocalGamers[0].IsDataAvailable)
                     {
-                        testx = true;
                         NetworkGamer sender;
                         // Leer un paquete del emisor.
                         _networkSession.LocalGamers[0].ReceiveData(packetReader, out sender);
@@ -1830,7 +1823,7 @@ namespace AvatarForTress
                                                         segundos = packetReader.ReadByte();
                                                         tiempo = new TimeSpan(0, minutos, segundos);
                                                         seActualizaTiempo = true;
-                                                        if (DataGame.typeMacthPlaying == TypeMacth.Free_to_all)
+                                                        if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                                                         {
                                                             ScoreAllToAll = packetReader.ReadByte();
                                                         }
@@ -1844,7 +1837,7 @@ namespace AvatarForTress
                                                     {
                                                         packetReader.ReadByte();
                                                         packetReader.ReadByte();
-                                                        if (DataGame.typeMacthPlaying == TypeMacth.Free_to_all)
+                                                        if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                                                         {
                                                             packetReader.ReadByte();
                                                         }
@@ -1932,7 +1925,7 @@ namespace AvatarForTress
                                                                 jugadorGenero.GetSetAbatidosPartida += 1;
                                                                 auxdata.GetSetMuertesPartida += 1;
                                                                 auxdata.jugador.colisionCapsulaDesactiva();
-                                                                if (DataGame.typeMacthPlaying == TypeMacth.Free_to_all)
+                                                                if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                                                                 {
                                                                     if (jugadorGenero.GetSetAbatidosPartida > ScoreAllToAll) ScoreAllToAll = jugadorGenero.GetSetAbatidosPartida;
                                                                 }
@@ -2000,7 +1993,7 @@ namespace AvatarForTress
                                                             dataSource.GetSetPuntosPartida += 150;
                                                             dataSource.GetSetAbatidosPartida += 1;
 
-                                                            if (DataGame.typeMacthPlaying == TypeMacth.Free_to_all)
+                                                            if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                                                             {
                                                                 if (dataSource.GetSetAbatidosPartida > ScoreAllToAll) ScoreAllToAll = dataSource.GetSetAbatidosPartida;
                                                             }
@@ -2314,10 +2307,10 @@ namespace AvatarForTress
                 data.Deserialize(packetReader);
                 if (_networkSession.IsHost)
                 {
-                    LocalNetworkGamer gamertest = _networkSession.Host as LocalNetworkGamer;
+                    LocalNetworkGamer hostGamer = _networkSession.Host as LocalNetworkGamer;
                     if (data != null)
                     {
-                        if (DataGame.typeMacthPlaying == TypeMacth.Free_to_all)
+                        if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                         {
                             zonaSalida++;
                             if (zonaSalida > 5) zonaSalida = 0;
@@ -2344,7 +2337,7 @@ namespace AvatarForTress
                         packetWriter.Write(posicionInicial);
                         packetWriter.Write((byte)DataGame.gamePlay);
                         packetWriter.Write((byte)DataGame.typeMacthPlaying);
-                        gamertest.SendData(packetWriter, SendDataOptions.ReliableInOrder, sender);
+                        hostGamer.SendData(packetWriter, SendDataOptions.ReliableInOrder, sender);
                     }
                 }
                 data.jugador = new PlayerXbox(data._typeWeapon, TypePlayer.Remote, data.idLive, ScreenManager.Game.Services, AvatarForTress.soundBank);
