@@ -174,7 +174,7 @@ namespace AvatarForTress
                                 DalriNo.TopScoreEntry e = new DalriNo.TopScoreEntry(datos.nombreJugador, DataGame.puntoJugadorTotales, DataGame.muertesDelJugador, DataGame.AbatidosDelJugador, DataGame.prestigioPlayer, DataGame.rangoPlayer);
                                 DataGame.mScores.addEntry(0, e, null);
 
-                                if (DataGame.typeMacthPlaying == TypeMacth.FreeForAll)
+                                if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                                 {
                                     e = new DalriNo.TopScoreEntry(datos.nombreJugador, DataGame.puntosPartidaActual, DataGame.muertesDelJugador, DataGame.AbatidosDelJugador, DataGame.prestigioPlayer, DataGame.rangoPlayer);
                                     // Each table entry is removed by name and then added back,
@@ -216,7 +216,7 @@ namespace AvatarForTress
                                 DalriNo.TopScoreEntry e = new DalriNo.TopScoreEntry(p.NamePlayer, p.GetSetPuntosTotales, p.GetSetMuertesPartida, p.GetSetAbatidosPartida, p.GetSePrestigio, p.GetSetRango);
                                 DataGame.mScores.addEntry(0, e, null);
 
-                                if (DataGame.typeMacthPlaying == TypeMacth.FreeForAll)
+                                if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                                 {
                                     e = new DalriNo.TopScoreEntry(p.NamePlayer, p.GetSetPuntosPartida, p.GetSetMuertesPartida, p.GetSetAbatidosPartida, p.GetSePrestigio, p.GetSetRango);
                                     DataGame.mScoresGame.RemoveEntry(0, p.NamePlayer);
@@ -272,7 +272,7 @@ namespace AvatarForTress
                         {
                             // Without endGame, only the live tables are refreshed. No experience,
                             // totals or counter resets are touched.
-                            if (DataGame.typeMacthPlaying == TypeMacth.FreeForAll)
+                            if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                             {
                                 if (g.IsLocal)
                                 {
@@ -317,7 +317,7 @@ namespace AvatarForTress
             // values.
             JugadorPuntosPartida tp = new JugadorPuntosPartida();
 
-            if (DataGame.typeMacthPlaying == TypeMacth.FreeForAll)
+            if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
             {
                 // Copies the first page of the table into listaUltimaPartida, but only in EndGame.
                 // Dictionary-style Add throws on a duplicate gamertag, and this code sits outside
@@ -527,7 +527,7 @@ namespace AvatarForTress
                 int x = 190;
                 int y = 110;
 
-                if (DataGame.typeMacthPlaying == TypeMacth.FreeForAll)
+                if (DataGame.typeMacthPlaying == TypeMacth.Deathmatch)
                 {
                     ScreenManager.SpriteBatch.Draw(tabla, new Vector2(x, y), Color.White);
 

@@ -6,9 +6,6 @@ namespace AvatarForTress
     public enum TypeMacth
     {
         Deathmatch = 0,
-        // Other names the game uses for the free-for-all deathmatch.
-        Free_to_all = Deathmatch,
-        FreeForAll = Deathmatch,
         Team_Deathmatch = 1
     }
 }
