@@ -23,11 +23,6 @@ namespace DigitalRune.Mathematics.Statistics
         }
     }
 
-    public struct Range<T>
-    {
-        public T Min, Max;
-    }
-
     public abstract class Distribution<T>
     {
     }
