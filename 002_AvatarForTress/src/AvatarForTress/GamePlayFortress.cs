@@ -1960,15 +1960,15 @@ namespace AvatarForTress
                                     if (sender != null)
                                     {
                                         PlayerData dataSource = null;
-                                        byte aux1 = packetReader.ReadByte();
+                                        byte idSource = packetReader.ReadByte();
                                         byte numPlayerMuertos = packetReader.ReadByte();
-                                        byte aux2 = 0;
+                                        byte idPlayerMuerto = 0;
                                         foreach (NetworkGamer player1 in _networkSession.AllGamers)
                                         {
                                             dataSource = player1.Tag as PlayerData;
                                             if (dataSource != null)
                                             {
-                                                if (aux1 == dataSource.idLive)
+                                                if (idSource == dataSource.idLive)
                                                 {
                                                     break;
                                                 }
@@ -1976,13 +1976,13 @@ namespace AvatarForTress
                                         }
                                         for (int k = 0; k < numPlayerMuertos; k++)
                                         {
-                                            aux2 = packetReader.ReadByte();
+                                            idPlayerMuerto = packetReader.ReadByte();
                                             foreach (NetworkGamer player1 in _networkSession.AllGamers)
                                             {
                                                 PlayerData data = player1.Tag as PlayerData;
                                                 if (data != null && data.jugador != null)
                                                 {
-                                                    if (data.idLive == aux2)
+                                                    if (data.idLive == idPlayerMuerto)
                                                     {
                                                         data.jugador.IsDie = true;
                                                         data.jugador.colisionCapsulaDesactiva();
@@ -2014,13 +2014,13 @@ namespace AvatarForTress
                                 {
                                     if (sender != null)
                                     {
-                                        byte aux1 = packetReader.ReadByte();
+                                        byte idPlayer = packetReader.ReadByte();
                                         foreach (NetworkGamer player1 in _networkSession.AllGamers)
                                         {
                                             PlayerData data = player1.Tag as PlayerData;
                                             if (data != null && data.jugador != null)
                                             {
-                                                if (data.idLive == aux1)
+                                                if (data.idLive == idPlayer)
                                                 {
                                                     data.jugador.IsDie = true;
                                                     data.jugador.colisionCapsulaDesactiva();
@@ -2036,13 +2036,13 @@ namespace AvatarForTress
                                 {
                                     if (sender != null)
                                     {
-                                        byte aux1 = packetReader.ReadByte();
+                                        byte idPlayer = packetReader.ReadByte();
                                         foreach (NetworkGamer player1 in _networkSession.AllGamers)
                                         {
                                             PlayerData data = player1.Tag as PlayerData;
                                             if (data != null && data.jugador != null)
                                             {
-                                                if (data.idLive == aux1)
+                                                if (data.idLive == idPlayer)
                                                 {
                                                     Vector3 reaparece = packetReader.ReadVector3();
                                                     data.jugador.reapareceJugador(DigitalRune.Mathematics.Algebra.Vector3F.FromXna(reaparece));
@@ -2057,13 +2057,13 @@ namespace AvatarForTress
                                 {
                                     if (sender != null)
                                     {
-                                        byte aux1 = packetReader.ReadByte();
+                                        byte idPlayer = packetReader.ReadByte();
                                         foreach (NetworkGamer player1 in _networkSession.AllGamers)
                                         {
                                             PlayerData data = player1.Tag as PlayerData;
                                             if (data != null && data.jugador != null)
                                             {
-                                                if (data.idLive == aux1)
+                                                if (data.idLive == idPlayer)
                                                 {
                                                     Vector3 reaparece = packetReader.ReadVector3();
                                                     data.jugador.reapareceJugador(DigitalRune.Mathematics.Algebra.Vector3F.FromXna(reaparece));

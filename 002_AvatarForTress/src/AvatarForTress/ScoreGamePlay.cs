@@ -164,7 +164,7 @@ namespace AvatarForTress
                                     }
                                 }
 
-                                // Added before the FreeForAll branch sets datos.puntuacion to 0.
+                                // Added before the Deathmatch branch sets datos.puntuacion to 0.
                                 // Whether that later change shows up in the stored record depends
                                 // on how datosJugadores is defined.
                                 DataGame.DatosAllJugadores.Add(datos);
